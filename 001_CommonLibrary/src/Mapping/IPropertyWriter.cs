@@ -1,0 +1,7 @@
+namespace Global.Mapper
+{
+    public interface IPropertyWriter
+    {
+        void SetValue(string name, object value);
+    }
+}

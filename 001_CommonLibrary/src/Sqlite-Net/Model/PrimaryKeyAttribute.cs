@@ -1,0 +1,12 @@
+using System;
+
+namespace Global.Data
+{
+    [AttributeUsage(AttributeTargets.Property)]
+    public class PrimaryKeyAttribute : Attribute
+    {
+        public PrimaryKeyAttribute()
+        {
+        }
+    }
+}

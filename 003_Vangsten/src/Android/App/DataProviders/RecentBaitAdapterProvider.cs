@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using Global.Android.Contracts;
+using Vangsten.Data;
+using Vangsten.Providers;
+using VangstenApp.Domain.Data.Models;
+using VangstenApp.Domain.Managers;
+
+namespace Vangsten.Adapters
+{
+    public class RecentBaitAdapterProvider : BaseGenericListAdapterProvider<MyBaitModel>, IExtendedAdapter
+    {
+        private readonly BaitManager _manager;
+
+        public RecentBaitAdapterProvider(Context context)
+        {
+            _context = context;
+            _manager = new BaitManager(new AndroidSqlWrapperProvider(), new EnvironmentProvider(_context));
+        }
+
+        public IListAdapter GetList()
+        {
+            var items = _manager.RecentBaits();
+
+            return Adapter(items.Distinct().Take(10));
+        }
+
+        public IListAdapter FilterByCategory(string category)
+        {
+            var items = _manager.RecentBaits().Where(q => q.Brand.ToLower() == category).Distinct().Take(10);
+
+            return Adapter(items);
+        }
+
+        public IListAdapter Search(string search)
+        {
+            var items = _manager.RecentBaits();
+
+            return Adapter(items.Where(q => q.FullName.ToLower().Contains(search.ToLower())).Distinct().Take(10));
+        }
+
+        private IListAdapter Adapter(IEnumerable<MyBaitModel> items)
+        {
+            _query = items;
+            _adapter = GetAdapter();
+
+            return _adapter;
+        }
+
+        protected override GenericListAdapter<MyBaitModel> GetAdapter()
+        {
+            return new GenericListAdapter<MyBaitModel>(_context, _query.ToList(), true, false);
+        }
+
+        public string DefaultCategory { get; set; }
+
+        public event EventHandler ItemDeleteFired;
+    }
+}

@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using Global.Android.Contracts;
+using Vangsten.Adapters;
+using Vangsten.Data;
+using Vangsten.Helpers;
+using Vangsten.Providers;
+using VangstenApp.Domain.Managers;
+
+namespace Vangsten
+{
+    [Activity(Icon = "@drawable/icon_start", WindowSoftInputMode = SoftInput.StateHidden, ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
+    public class NewsListView : BaseTabbedListView
+    {
+        protected override void OnCreate(Bundle bundle)
+        {
+            TabWidth = 70;
+            TabTextSize = 12;
+            _title = "Nieuws";
+
+            base.OnCreate(bundle);
+
+            using (var b = FindViewById<ImageButton>(Resource.Id.btnApply))
+            {
+                if(b != null)
+                    b.Visibility = ViewStates.Visible;
+            }
+        }
+
+        protected override string[] TabTitles => new[] { "Alles", "NORSAFEN", "Onderzoek", "Markt" };
+
+        protected override void HookupListAdapters()
+        {
+            Adapters = new List<IExtendedAdapter>
+            {
+                new NewsAdapterProvider(this, ""),
+                new NewsAdapterProvider(this, "NORSAFEN"),
+                new NewsAdapterProvider(this, "Onderzoek"),
+                new NewsAdapterProvider(this, "Markt")
+            };
+        }
+
+        protected override int[] SearchBoxTabs => new[] { 0, 1, 2, 3 };
+
+        protected override void ReturnValue(int position)
+        {
+            var idx = ListView.Adapter.GetItemId(position);
+            var m = new NewsManager(new AndroidSqlWrapperProvider(), new EnvironmentProvider(this));
+
+            var newsitem = m.GetWithId(idx);
+            if (newsitem == null) return;
+
+            if (newsitem.Id != null)
+            {
+                using ( var i = new IntentHelper(this))
+                    i.External(newsitem.Url);
+
+                if (newsitem.Read) return;
+                m.MarkRead(newsitem.Id.Value);
+                Refresh();
+            }
+        }
+
+        protected override void BtnOnClick(object btnsender, System.EventArgs eventArgs)
+        {
+            new AlertDialog.Builder(this)
+                    .SetTitle("Nieuws")
+                    .SetMessage("Alles als gelezen markeren?")
+                    .SetPositiveButton("Ja", (sender, args) =>
+                    {
+                        new NewsManager(new AndroidSqlWrapperProvider(), new EnvironmentProvider(ApplicationContext)).MarkAllRead();
+                        Refresh();
+                        ((AlertDialog)sender).Dismiss();
+                    })
+                    .SetNegativeButton("Annuleren", (sender, args) =>
+                    {
+                        ((AlertDialog)sender).Dismiss();
+                    })
+                    .SetCancelable(false)
+                    .Create().Show();
+        }
+    }
+}

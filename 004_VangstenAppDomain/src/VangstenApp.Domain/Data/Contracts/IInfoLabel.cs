@@ -1,0 +1,7 @@
+namespace VangstenApp.Domain.Data.Contracts
+{
+    public interface IInfoLabel
+    {
+        string InfoString { get; }
+    }
+}

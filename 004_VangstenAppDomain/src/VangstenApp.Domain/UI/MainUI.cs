@@ -1,0 +1,9 @@
+using VangstenApp.Domain.UI.Contracts;
+
+namespace VangstenApp.Domain.UI
+{
+    public class MainUI
+    {
+        public static IMainUI UI;
+    }
+}
