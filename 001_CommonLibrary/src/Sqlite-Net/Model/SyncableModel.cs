@@ -9,7 +9,7 @@ namespace Global.Data
 {
     public class SyncableModel : ISyncableModel<SyncableModel>
     {
-        [PrimaryKey, Indexed, XmlIgnore]
+        [SQLite.PrimaryKey, Indexed, XmlIgnore]
         public int? Id { get; set; }
         
         [Indexed, XmlIgnore]
