@@ -118,7 +118,7 @@ namespace Android.Content
 
     internal sealed class SharedPreferences : Java.Lang.Object, ISharedPreferences
     {
-        static readonly Dictionary<string, SharedPreferences> All = new Dictionary<string, SharedPreferences>();
+        internal static readonly Dictionary<string, SharedPreferences> All = new Dictionary<string, SharedPreferences>();
         readonly Dictionary<string, object> _map = new Dictionary<string, object>();
         readonly string _path;
 

@@ -1,8 +1,6 @@
-// Stands in for Android.Content.PM, Android.Content.Res, Android.Database and Android.Util of Mono.Android:
-// the package manager's meta-data (the app's manifest plus the device's overrides), resources (strings,
-// drawables, display metrics of a 1080 px wide phone), the media store's cursor, and logging.
+// Stands in for Android.Content.PM and Android.Content.Res of Mono.Android: the package manager's meta-data (the app's
+// manifest plus the device's overrides) and resources (strings, drawables, display metrics).
 using System;
-using System.Linq;
 using Android.Graphics.Drawables;
 using Android.OS;
 using Android.Runtime;
@@ -56,46 +54,5 @@ namespace Android.Content.Res
         static Exception NotFound(string kind, int id) => new InvalidOperationException($"Resources$NotFoundException: {kind} 0x{id:x}");
 
         public class Theme : Java.Lang.Object { }
-    }
-}
-
-namespace Android.Database
-{
-    public interface ICursor : IDisposable
-    {
-        int GetColumnIndexOrThrow(string columnName);
-        string GetString(int columnIndex);
-        bool MoveToFirst();
-    }
-
-    internal sealed class Cursor : Java.Lang.Object, ICursor
-    {
-        readonly string[] _columns, _row;
-
-        internal Cursor(string[] columns, string[] row) { _columns = columns; _row = row; }
-
-        public int GetColumnIndexOrThrow(string columnName) =>
-            Array.IndexOf(_columns, columnName) is var i && i >= 0 ? i : throw new ArgumentException($"column '{columnName}' does not exist");
-        public string GetString(int columnIndex) => _row[columnIndex];
-        public bool MoveToFirst() => true;
-    }
-}
-
-namespace Android.Util
-{
-    public enum ComplexUnitType { Dip = 1 }
-
-    public interface IAttributeSet { }
-
-    public class DisplayMetrics : Java.Lang.Object
-    {
-        public float Density { get; } = 3f;
-        public int WidthPixels { get; } = 1080;
-    }
-
-    public static class Log
-    {
-        public static int Debug(string tag, string msg) { System.Diagnostics.Trace.WriteLine(msg, tag); return 0; }
-        public static int Error(string tag, string msg) { System.Diagnostics.Trace.WriteLine(msg, tag); return 0; }
     }
 }

@@ -62,6 +62,7 @@ namespace Android.Runtime
             foreach (var l in new System.Collections.IList[] { Stack, Dialogs, Toasts, Errors, NewNotes, Media, Listeners }) l.Clear();
             Notes.Clear(); MetaOverrides.Clear(); Denied.Clear(); Granted.Clear();
             Android.Webkit.WebView.Reset(null);
+            lock (SharedPreferences.All) SharedPreferences.All.Clear();
         }
 
         // The UI thread: runs posted work one by one with a SynchronizationContext, so awaits come back here.

@@ -1,6 +1,5 @@
-// Stands in for Android.Preferences of Mono.Android: the preference screen read from the app's
-// Resources/xml file, check boxes backed by the default shared preferences (as on the phone), clicks
-// raised by the device (`tap KEY`).
+// Stands in for Android.Preferences of Mono.Android: the preference screen read from the app's Resources/xml file,
+// check boxes backed by the default shared preferences (as on the phone), clicks raised by the device (`tap KEY`).
 using System;
 using System.Collections.Generic;
 using System.Linq;

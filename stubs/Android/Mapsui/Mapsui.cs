@@ -1,5 +1,5 @@
-// Stands in for Mapsui (core and Mapsui.UI.Android) and BruTile: a Map with layers, a Viewport and the
-// resolutions of its tile schema, the real spherical-mercator conversion; nothing draws, no tile is fetched.
+// Stands in for Mapsui (core and Mapsui.UI.Android): a Map with layers, a Viewport and the resolutions of its tile
+// schema, the real spherical-mercator conversion; nothing draws.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -99,39 +99,6 @@ namespace Mapsui.UI.Android
         {
             public static int[] start_with_openstreetmap_style;
             public static int start_with_openstreetmap_style_start_with_openstreetmap;
-        }
-    }
-}
-
-namespace BruTile
-{
-    public interface ITileSchema { }
-
-    public interface ITileSource { }
-}
-
-namespace BruTile.Predefined
-{
-    public class GlobalSphericalMercator : ITileSchema
-    {
-        internal readonly double[] Resolutions;
-
-        public GlobalSphericalMercator(int minZoomLevel = 0, int maxZoomLevel = 19, string name = null)
-        {
-            Resolutions = Enumerable.Range(minZoomLevel, maxZoomLevel - minZoomLevel + 1).Select(z => 2 * Math.PI * 6378137 / 256 / Math.Pow(2, z)).ToArray();
-        }
-    }
-}
-
-namespace BruTile.Web
-{
-    public class HttpTileSource : ITileSource
-    {
-        internal readonly ITileSchema Schema;
-
-        public HttpTileSource(ITileSchema tileSchema, string urlFormatter, IEnumerable<string> serverNodes = null, string apiKey = null, string name = null)
-        {
-            Schema = tileSchema;
         }
     }
 }
