@@ -27,6 +27,7 @@ namespace Vangsten.Device
     public sealed partial class DeviceHost : IDisposable
     {
         static readonly HttpWatch Watch = new HttpWatch();
+        static IWebProxy _systemProxy;
         readonly Assembly _app;
         readonly string _server;
         int _toasts, _errors;
@@ -36,6 +37,7 @@ namespace Vangsten.Device
             DataDir = Path.GetFullPath(dataDir ?? Path.Combine(Path.GetTempPath(), "vangsten-device-" + Guid.NewGuid().ToString("N").Substring(0, 8)));
             _server = server;
             _app = app ?? Assembly.Load("Vangsten");
+            _systemProxy = _systemProxy ?? HttpClient.DefaultProxy;
             Host.Reset();
         }
 
@@ -59,11 +61,8 @@ namespace Vangsten.Device
             Host.DataDir = DataDir;
             Host.AppAssembly = _app;
             Host.AppDir = Path.GetDirectoryName(_app.Location);
-            if (_server != null)
-            {
-                Host.MetaOverrides["testmode"] = "1";
-                HttpClient.DefaultProxy = new WebProxy(_server);
-            }
+            if (_server != null) Host.MetaOverrides["testmode"] = "1";
+            HttpClient.DefaultProxy = _server != null ? new WebProxy(_server) : _systemProxy;
             DiagnosticListener.AllListeners.Subscribe(Watch);
             new Thread(Host.Loop) { IsBackground = true, Name = "UI" }.Start();
             var types = _app.GetTypes();

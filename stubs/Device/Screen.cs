@@ -18,7 +18,11 @@ namespace Vangsten.Device
 {
     public sealed partial class DeviceHost
     {
-        public string Screen() => Host.Call(Render, TimeoutMs);
+        public string Screen()
+        {
+            try { return Host.Call(Render, TimeoutMs); }
+            catch (TimeoutException e) { return "?? " + e.Message; }
+        }
 
         string Render()
         {
@@ -61,7 +65,7 @@ namespace Vangsten.Device
         void Views(StringBuilder sb, View v, string indent)
         {
             if (v == null || v.Visibility != ViewStates.Visible) return;
-            var name = v.Id != 0 ? AppRes.IdName(v.Id) : null;
+            var name = v.Id == 0 || v.Id == Android.Resource.Id.Tabs || v.Id == Android.Resource.Id.TabContent ? null : AppRes.IdName(v.Id);
             var state = State(v);
             if (name != null || (indent.Length > 0 && state != "")) sb.AppendLine($"{indent}{name ?? "-"} {v.GetType().Name}{state}{(v.Enabled ? "" : " (disabled)")}");
             if (v is ListView list)

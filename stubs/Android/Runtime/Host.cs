@@ -114,11 +114,9 @@ namespace Android.Runtime
             if (OnUi) return f();
             T result = default;
             Exception error = null;
-            using (var done = new ManualResetEventSlim())
-            {
-                Post(() => { try { result = f(); } catch (Exception e) { error = e; } finally { done.Set(); } });
-                if (!done.Wait(timeoutMs)) throw new TimeoutException("the UI thread does not answer (ANR)");
-            }
+            var done = new ManualResetEventSlim();
+            Post(() => { try { result = f(); } catch (Exception e) { error = e; } finally { done.Set(); } });
+            if (!done.Wait(timeoutMs)) throw new TimeoutException("the UI thread does not answer (ANR)");
             if (error != null) throw error;
             return result;
         }
