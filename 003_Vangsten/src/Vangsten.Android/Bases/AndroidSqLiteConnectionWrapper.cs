@@ -26,7 +26,10 @@ namespace Vangsten.Data
 
         public int Insert(object item)
         {
-            return _connection.Insert(item);
+            var rows = _connection.Insert(item);
+            var pk = _connection.GetMapping(item.GetType()).PK;
+            if (pk != null && pk.GetValue(item) == null) pk.SetValue(item, _connection.ExecuteScalar<int>("select last_insert_rowid()"));
+            return rows;
         }
 
         public int Update(object item)

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using VangstenApp.Domain.Contracts;
 using VangstenApp.Domain.Data.Models;
-using VangstenApp.Domain.Enums;
 using VangstenApp.Domain.Managers;
 using VangstenApp.Domain.Managers.Contracts;
 using VangstenApp.Domain.UI.Models;

@@ -104,7 +104,9 @@ namespace VangstenApp.Domain.Data
 												//// of the remote record and update it
 												using (AutoMapper map = new AutoMapper (storedLocal, new ObjectPropertyProvider(remoteModel, typeof (T), writeableProperties), culture))
 												{
+													var localId = storedLocal.Id;
 													map.CopyProperties (true);
+													storedLocal.Id = localId;
 													_listProvider.Update (storedLocal);
 												}
 											}
