@@ -22,7 +22,7 @@ namespace Global.Android.Helpers
             Context = Application.Context;
         }
 
-        public string GetMetadataString(string name, string defaultvalue)
+        public string GetMetadataString(string name, string defaultvalue = null)
         {
             string retVal = null;
 
@@ -37,7 +37,7 @@ namespace Global.Android.Helpers
             return retVal ?? defaultvalue;
         }
 
-        public int GetMetadataInt(string name, int defaultvalue)
+        public int GetMetadataInt(string name, int defaultvalue = 0)
         {
             int retVal = 0;
 
@@ -103,7 +103,7 @@ namespace Global.Android.Helpers
             }
         }
 
-        public string GetString(string name, string defvalue)
+        public string GetString(string name, string defvalue = null)
         {
             try
             {
@@ -116,7 +116,7 @@ namespace Global.Android.Helpers
             return defvalue;
         }
 
-        public bool GetBool(string name, bool defvalue)
+        public bool GetBool(string name, bool defvalue = false)
         {
             try
             {

@@ -8,7 +8,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Global.Android.Contracts;
-using VangstenApp.Domain.Composers;
 using VangstenApp.Domain.Data.Contracts;
 using VangstenApp.Domain.Data.Models;
 using VangstenApp.Domain.Managers;

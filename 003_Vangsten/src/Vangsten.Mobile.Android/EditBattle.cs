@@ -11,7 +11,6 @@ using Android.Views;
 using Android.Widget;
 using Global.Data.Contracts;
 using VangstenApp.Domain.Api;
-using VangstenApp.Domain.Composers;
 using VangstenApp.Domain.Contracts;
 using VangstenApp.Domain.Data.Contracts;
 using VangstenApp.Domain.Data.Models;

@@ -19,10 +19,8 @@ using Android.Views.Animations;
 using Android.Webkit;
 using Android.Widget;
 using Global;
-using Global.Android.Constants;
 using Global.Android.Helpers;
 using Global.Android.UI;
-using Global.Android.UI.Contracts;
 using Global.Contracts;
 using Vangsten.Bases;
 using Vangsten.Data;
@@ -265,7 +263,7 @@ namespace Vangsten
             StartActivity(intent);
         }
 
-        public bool OnCreateOptionsMenu(IMenu menu)
+        public override bool OnCreateOptionsMenu(IMenu menu)
         {
             menu.Add(0, 1, 1, Resource.String.menunieuwevangst);
             menu.Add(0, 2, 2, Resource.String.menuover);
@@ -273,7 +271,7 @@ namespace Vangsten
         }
 
 
-        public bool OnOptionsItemSelected(IMenuItem item)
+        public override bool OnOptionsItemSelected(IMenuItem item)
         {
             switch (item.ItemId)
             {
@@ -752,7 +750,7 @@ namespace Vangsten
 
                 channel.SetSound(alarmSound, alarmAttributes);
 
-                var notificationManager = (NotificationManager) GetSystemService(NotificationService);
+                var notificationManager = (Android.App.NotificationManager) GetSystemService(NotificationService);
                 notificationManager.CreateNotificationChannel(channel);
             }
             catch

@@ -7,7 +7,7 @@ using VangstenApp.Domain.Urls;
 
 namespace Vangsten.Bases
 {
-    public class SuperActivity : BaseSuperActivity, Vangsten.Contracts.ISuperActivity
+    public class SuperActivity : BaseSuperActivity, global::Vangsten.Contracts.ISuperActivity
     {
         protected ActivityHelper _activityHelper;
 

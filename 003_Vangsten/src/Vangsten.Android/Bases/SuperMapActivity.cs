@@ -23,7 +23,7 @@ using EnvironmentProvider = Vangsten.Providers.EnvironmentProvider;
 
 namespace Vangsten.Bases
 {
-    public class SuperMapActivity : BaseSuperActivity, Vangsten.Contracts.ISuperActivity, ILocationListener
+    public class SuperMapActivity : BaseSuperActivity, global::Vangsten.Contracts.ISuperActivity, ILocationListener
     {
         protected ActivityHelper _activityHelper;
         GpsHelper _gpsHelper;
@@ -64,6 +64,7 @@ namespace Vangsten.Bases
         {
             base.OnCreate(savedInstanceState);
 
+            _activityHelper = new ActivityHelper(_superActivityHelper);
             _gpsHelper = new GpsHelper(this);
         }
 

@@ -44,7 +44,7 @@ namespace Vangsten.Bases
             _titles = _titles.Concat(new[] { title.ToLower() }).ToArray();
         }
 
-        protected void SetTabStyle(int textSize, int tabHeight, bool centerTitle, int tabWidth = 0)
+        protected void SetTabStyle(int textSize = 10, int tabHeight = 56, bool centerTitle = false, int tabWidth = 0)
         {
             for (var i = 0; i < TabWidget.ChildCount; i++)
             {

@@ -577,6 +577,27 @@ namespace Vangsten {
 			// aapt resource value: 0x7f06006e
 			public const int twitterlogo = 2131099758;
 			
+			// aapt resource value: 0x7f06006f
+			public const int activebattle = 2131099759;
+			
+			// aapt resource value: 0x7f060070
+			public const int activesession = 2131099760;
+			
+			// aapt resource value: 0x7f060071
+			public const int battle = 2131099761;
+			
+			// aapt resource value: 0x7f060072
+			public const int logo64 = 2131099762;
+			
+			// aapt resource value: 0x7f060073
+			public const int logsession = 2131099763;
+			
+			// aapt resource value: 0x7f060074
+			public const int no_image = 2131099764;
+			
+			// aapt resource value: 0x7f060075
+			public const int question_mark = 2131099765;
+			
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1184,6 +1205,378 @@ namespace Vangsten {
 			// aapt resource value: 0x7f0700c6
 			public const int wide = 2131165382;
 			
+			// aapt resource value: 0x7f0700c7
+			public const int ChallengerNameLabel = 2131165383;
+			
+			// aapt resource value: 0x7f0700c8
+			public const int ChallengerPicture = 2131165384;
+			
+			// aapt resource value: 0x7f0700c9
+			public const int ChallengerScoreLabel = 2131165385;
+			
+			// aapt resource value: 0x7f0700ca
+			public const int HeaderSection = 2131165386;
+			
+			// aapt resource value: 0x7f0700cb
+			public const int OpponentNameLabel = 2131165387;
+			
+			// aapt resource value: 0x7f0700cc
+			public const int OpponentPicture = 2131165388;
+			
+			// aapt resource value: 0x7f0700cd
+			public const int OpponentScoreLabel = 2131165389;
+			
+			// aapt resource value: 0x7f0700ce
+			public const int accountLabelEditor = 2131165390;
+			
+			// aapt resource value: 0x7f0700cf
+			public const int baitButton = 2131165391;
+			
+			// aapt resource value: 0x7f0700d0
+			public const int baitColourButton = 2131165392;
+			
+			// aapt resource value: 0x7f0700d1
+			public const int baitSizeText = 2131165393;
+			
+			// aapt resource value: 0x7f0700d2
+			public const int baitSpecsPanel = 2131165394;
+			
+			// aapt resource value: 0x7f0700d3
+			public const int btnApply = 2131165395;
+			
+			// aapt resource value: 0x7f0700d4
+			public const int btnBattle = 2131165396;
+			
+			// aapt resource value: 0x7f0700d5
+			public const int btnFangst = 2131165397;
+			
+			// aapt resource value: 0x7f0700d6
+			public const int btnSessie = 2131165398;
+			
+			// aapt resource value: 0x7f0700d7
+			public const int btnSettings = 2131165399;
+			
+			// aapt resource value: 0x7f0700d8
+			public const int buddyBtn = 2131165400;
+			
+			// aapt resource value: 0x7f0700d9
+			public const int buddyButton = 2131165401;
+			
+			// aapt resource value: 0x7f0700da
+			public const int cancelButton = 2131165402;
+			
+			// aapt resource value: 0x7f0700db
+			public const int catchDepthText = 2131165403;
+			
+			// aapt resource value: 0x7f0700dc
+			public const int catchStepPanel = 2131165404;
+			
+			// aapt resource value: 0x7f0700dd
+			public const int clearOptionalBtn = 2131165405;
+			
+			// aapt resource value: 0x7f0700de
+			public const int commentsText = 2131165406;
+			
+			// aapt resource value: 0x7f0700df
+			public const int copyOptionalBtn = 2131165407;
+			
+			// aapt resource value: 0x7f0700e0
+			public const int countDownButton = 2131165408;
+			
+			// aapt resource value: 0x7f0700e1
+			public const int countText = 2131165409;
+			
+			// aapt resource value: 0x7f0700e2
+			public const int countUpButton = 2131165410;
+			
+			// aapt resource value: 0x7f0700e3
+			public const int crosshair = 2131165411;
+			
+			// aapt resource value: 0x7f0700e4
+			public const int datePicker = 2131165412;
+			
+			// aapt resource value: 0x7f0700e5
+			public const int dateSpinner = 2131165413;
+			
+			// aapt resource value: 0x7f0700e6
+			public const int editBio = 2131165414;
+			
+			// aapt resource value: 0x7f0700e7
+			public const int editCity = 2131165415;
+			
+			// aapt resource value: 0x7f0700e8
+			public const int editEquipment = 2131165416;
+			
+			// aapt resource value: 0x7f0700e9
+			public const int editFirstName = 2131165417;
+			
+			// aapt resource value: 0x7f0700ea
+			public const int editLastName = 2131165418;
+			
+			// aapt resource value: 0x7f0700eb
+			public const int editState = 2131165419;
+			
+			// aapt resource value: 0x7f0700ec
+			public const int editcatch = 2131165420;
+			
+			// aapt resource value: 0x7f0700ed
+			public const int email = 2131165421;
+			
+			// aapt resource value: 0x7f0700ee
+			public const int endDatePicker = 2131165422;
+			
+			// aapt resource value: 0x7f0700ef
+			public const int endDateSpinner = 2131165423;
+			
+			// aapt resource value: 0x7f0700f0
+			public const int firstname = 2131165424;
+			
+			// aapt resource value: 0x7f0700f1
+			public const int fishButton = 2131165425;
+			
+			// aapt resource value: 0x7f0700f2
+			public const int forgotbutton = 2131165426;
+			
+			// aapt resource value: 0x7f0700f3
+			public const int googleMail = 2131165427;
+			
+			// aapt resource value: 0x7f0700f4
+			public const int groupPageTitle = 2131165428;
+			
+			// aapt resource value: 0x7f0700f5
+			public const int item_delete = 2131165429;
+			
+			// aapt resource value: 0x7f0700f6
+			public const int item_image = 2131165430;
+			
+			// aapt resource value: 0x7f0700f7
+			public const int item_info = 2131165431;
+			
+			// aapt resource value: 0x7f0700f8
+			public const int item_title = 2131165432;
+			
+			// aapt resource value: 0x7f0700f9
+			public const int ivProfielImg = 2131165433;
+			
+			// aapt resource value: 0x7f0700fa
+			public const int lastname = 2131165434;
+			
+			// aapt resource value: 0x7f0700fb
+			public const int leftBtn = 2131165435;
+			
+			// aapt resource value: 0x7f0700fc
+			public const int lengthText = 2131165436;
+			
+			// aapt resource value: 0x7f0700fd
+			public const int licenceHyperLink = 2131165437;
+			
+			// aapt resource value: 0x7f0700fe
+			public const int linkBtn = 2131165438;
+			
+			// aapt resource value: 0x7f0700ff
+			public const int loader = 2131165439;
+			
+			// aapt resource value: 0x7f070100
+			public const int loginbutton = 2131165440;
+			
+			// aapt resource value: 0x7f070101
+			public const int mainInputView = 2131165441;
+			
+			// aapt resource value: 0x7f070102
+			public const int mainScrollView = 2131165442;
+			
+			// aapt resource value: 0x7f070103
+			public const int map = 2131165443;
+			
+			// aapt resource value: 0x7f070104
+			public const int mapholder = 2131165444;
+			
+			// aapt resource value: 0x7f070105
+			public const int methodButton = 2131165445;
+			
+			// aapt resource value: 0x7f070106
+			public const int nameTextView = 2131165446;
+			
+			// aapt resource value: 0x7f070107
+			public const int optionalStepPanel = 2131165447;
+			
+			// aapt resource value: 0x7f070108
+			public const int password = 2131165448;
+			
+			// aapt resource value: 0x7f070109
+			public const int pictureDeleteControl1 = 2131165449;
+			
+			// aapt resource value: 0x7f07010a
+			public const int pictureDeleteControl2 = 2131165450;
+			
+			// aapt resource value: 0x7f07010b
+			public const int pictureDeleteControl3 = 2131165451;
+			
+			// aapt resource value: 0x7f07010c
+			public const int pictureDeleteControl4 = 2131165452;
+			
+			// aapt resource value: 0x7f07010d
+			public const int pictureDeleteControl5 = 2131165453;
+			
+			// aapt resource value: 0x7f07010e
+			public const int pictureSelectControl1 = 2131165454;
+			
+			// aapt resource value: 0x7f07010f
+			public const int pictureSelectControl2 = 2131165455;
+			
+			// aapt resource value: 0x7f070110
+			public const int pictureSelectControl3 = 2131165456;
+			
+			// aapt resource value: 0x7f070111
+			public const int pictureSelectControl4 = 2131165457;
+			
+			// aapt resource value: 0x7f070112
+			public const int pictureSelectControl5 = 2131165458;
+			
+			// aapt resource value: 0x7f070113
+			public const int positionStatus = 2131165459;
+			
+			// aapt resource value: 0x7f070114
+			public const int proceedbutton = 2131165460;
+			
+			// aapt resource value: 0x7f070115
+			public const int profilePicBtn = 2131165461;
+			
+			// aapt resource value: 0x7f070116
+			public const int refreshWeatherBtn = 2131165462;
+			
+			// aapt resource value: 0x7f070117
+			public const int requestbutton = 2131165463;
+			
+			// aapt resource value: 0x7f070118
+			public const int rightBtn = 2131165464;
+			
+			// aapt resource value: 0x7f070119
+			public const int saveButton = 2131165465;
+			
+			// aapt resource value: 0x7f07011a
+			public const int scrollview1 = 2131165466;
+			
+			// aapt resource value: 0x7f07011b
+			public const int signupbutton = 2131165467;
+			
+			// aapt resource value: 0x7f07011c
+			public const int sizeClassButton = 2131165468;
+			
+			// aapt resource value: 0x7f07011d
+			public const int speciesSpinner = 2131165469;
+			
+			// aapt resource value: 0x7f07011e
+			public const int specrecInfo = 2131165470;
+			
+			// aapt resource value: 0x7f07011f
+			public const int specrecResult = 2131165471;
+			
+			// aapt resource value: 0x7f070120
+			public const int specrecStatus = 2131165472;
+			
+			// aapt resource value: 0x7f070121
+			public const int subTitleTxt = 2131165473;
+			
+			// aapt resource value: 0x7f070122
+			public const int techniqueButton = 2131165474;
+			
+			// aapt resource value: 0x7f070123
+			public const int textclose = 2131165475;
+			
+			// aapt resource value: 0x7f070124
+			public const int texttitle = 2131165476;
+			
+			// aapt resource value: 0x7f070125
+			public const int timeSpinner = 2131165477;
+			
+			// aapt resource value: 0x7f070126
+			public const int titleLabel = 2131165478;
+			
+			// aapt resource value: 0x7f070127
+			public const int titleTxt = 2131165479;
+			
+			// aapt resource value: 0x7f070128
+			public const int toggleIsBuddy = 2131165480;
+			
+			// aapt resource value: 0x7f070129
+			public const int toggleSeeLocations = 2131165481;
+			
+			// aapt resource value: 0x7f07012a
+			public const int toggleSeePrivateData = 2131165482;
+			
+			// aapt resource value: 0x7f07012b
+			public const int toggleSharePictureOff = 2131165483;
+			
+			// aapt resource value: 0x7f07012c
+			public const int toggleSharePictureOn = 2131165484;
+			
+			// aapt resource value: 0x7f07012d
+			public const int toggleSizeClass = 2131165485;
+			
+			// aapt resource value: 0x7f07012e
+			public const int toggleSizeExact = 2131165486;
+			
+			// aapt resource value: 0x7f07012f
+			public const int toggleWeightGr = 2131165487;
+			
+			// aapt resource value: 0x7f070130
+			public const int toggleWeightKG = 2131165488;
+			
+			// aapt resource value: 0x7f070131
+			public const int toggleWeightPnd = 2131165489;
+			
+			// aapt resource value: 0x7f070132
+			public const int togglefishRec = 2131165490;
+			
+			// aapt resource value: 0x7f070133
+			public const int tvSubtitle = 2131165491;
+			
+			// aapt resource value: 0x7f070134
+			public const int typeButton = 2131165492;
+			
+			// aapt resource value: 0x7f070135
+			public const int typeSpinner = 2131165493;
+			
+			// aapt resource value: 0x7f070136
+			public const int usePreviousLocation = 2131165494;
+			
+			// aapt resource value: 0x7f070137
+			public const int waterDepthText = 2131165495;
+			
+			// aapt resource value: 0x7f070138
+			public const int waterStepPanel = 2131165496;
+			
+			// aapt resource value: 0x7f070139
+			public const int watertypeButton = 2131165497;
+			
+			// aapt resource value: 0x7f07013a
+			public const int weatherPressure = 2131165498;
+			
+			// aapt resource value: 0x7f07013b
+			public const int weatherStatus = 2131165499;
+			
+			// aapt resource value: 0x7f07013c
+			public const int weatherTemp = 2131165500;
+			
+			// aapt resource value: 0x7f07013d
+			public const int weatherWindDirection = 2131165501;
+			
+			// aapt resource value: 0x7f07013e
+			public const int weatherWindForce = 2131165502;
+			
+			// aapt resource value: 0x7f07013f
+			public const int webview1 = 2131165503;
+			
+			// aapt resource value: 0x7f070140
+			public const int weightText = 2131165504;
+			
+			// aapt resource value: 0x7f070141
+			public const int welcometext = 2131165505;
+			
+			// aapt resource value: 0x7f070142
+			public const int wvRefresh = 2131165506;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1333,6 +1726,36 @@ namespace Vangsten {
 			// aapt resource value: 0x7f090027
 			public const int WebView = 2131296295;
 			
+			// aapt resource value: 0x7f090028
+			public const int Buddy = 2131296296;
+			
+			// aapt resource value: 0x7f090029
+			public const int ProfileEditor = 2131296297;
+			
+			// aapt resource value: 0x7f09002a
+			public const int VangstenTabbed = 2131296298;
+			
+			// aapt resource value: 0x7f09002b
+			public const int custom_list_item_two_textviews = 2131296299;
+			
+			// aapt resource value: 0x7f09002c
+			public const int forgot = 2131296300;
+			
+			// aapt resource value: 0x7f09002d
+			public const int login = 2131296301;
+			
+			// aapt resource value: 0x7f09002e
+			public const int signup = 2131296302;
+			
+			// aapt resource value: 0x7f09002f
+			public const int signupok = 2131296303;
+			
+			// aapt resource value: 0x7f090030
+			public const int simple_dropdown_item_1line = 2131296304;
+			
+			// aapt resource value: 0x7f090031
+			public const int webpage = 2131296305;
+			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1348,6 +1771,12 @@ namespace Vangsten {
 			
 			// aapt resource value: 0x7f0a0001
 			public const int catch_short = 2131361793;
+			
+			// aapt resource value: 0x7f0a0002
+			public const int call = 2131361794;
+			
+			// aapt resource value: 0x7f0a0003
+			public const int mannetjes = 2131361795;
 			
 			static Raw() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1502,6 +1931,15 @@ namespace Vangsten {
 			
 			// aapt resource value: 0x7f0b002f
 			public const int status_bar_notification_info_overflow = 2131427375;
+			
+			// aapt resource value: 0x7f0b0030
+			public const int menunieuwevangst = 2131427376;
+			
+			// aapt resource value: 0x7f0b0031
+			public const int menuover = 2131427377;
+			
+			// aapt resource value: 0x7f0b0032
+			public const int signupmail = 2131427378;
 			
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1779,6 +2217,9 @@ namespace Vangsten {
 			
 			// aapt resource value: 0x7f0e0000
 			public const int Preferences = 2131623936;
+			
+			// aapt resource value: 0x7f0e0001
+			public const int preferences = 2131623937;
 			
 			static Xml() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

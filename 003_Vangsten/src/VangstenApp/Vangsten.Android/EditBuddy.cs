@@ -100,7 +100,7 @@ namespace Vangsten
         protected override void OnCreate(Bundle bundle)
         {
             _userid = int.Parse(Intent.HasExtra("buddyuserid") ? Intent.GetStringExtra("buddyuserid") : "0");
-            _environmentProvider = new Vangsten.Providers.EnvironmentProvider(AppInstance.ApplicationContext);
+            _environmentProvider = new global::Vangsten.Providers.EnvironmentProvider(AppInstance.ApplicationContext);
             _controller = new BuddyController(this, new AndroidSqlWrapperProvider(), _environmentProvider);
 
             base.OnCreate(bundle);

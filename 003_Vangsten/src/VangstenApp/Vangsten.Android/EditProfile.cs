@@ -100,7 +100,7 @@ namespace Vangsten
 
         protected override void OnCreate(Bundle bundle)
         {
-            _environmentProvider = new Vangsten.Providers.EnvironmentProvider(AppInstance.ApplicationContext);
+            _environmentProvider = new global::Vangsten.Providers.EnvironmentProvider(AppInstance.ApplicationContext);
             _controller = new ProfileController(this, new AndroidSqlWrapperProvider(), _environmentProvider, new PictureUploader(AppInstance.ApplicationContext));
 
             base.OnCreate(bundle);

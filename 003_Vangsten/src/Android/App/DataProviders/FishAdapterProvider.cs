@@ -8,7 +8,6 @@ using Global.Android.Contracts;
 using Vangsten.Data;
 using Vangsten.Providers;
 using VangstenApp.Domain.Data.Models;
-using VangstenApp.Domain.Data.Wrappers;
 using VangstenApp.Domain.Managers;
 
 namespace Vangsten.Adapters

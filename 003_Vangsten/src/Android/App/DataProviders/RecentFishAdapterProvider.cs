@@ -7,7 +7,6 @@ using Android.Widget;
 using Global.Android.Contracts;
 using Vangsten.Data;
 using Vangsten.Providers;
-using VangstenApp.Domain.Data.Wrappers;
 using VangstenApp.Domain.Managers;
 
 namespace Vangsten.Adapters

@@ -12,7 +12,6 @@ using Global.Data;
 using Vangsten.Data;
 using Vangsten.Providers;
 using VangstenApp.Domain.Data.Models;
-using VangstenApp.Domain.Data.Wrappers;
 using VangstenApp.Domain.Managers;
 using VangstenApp.Domain.Threading;
 using VangstenApp.Domain.Urls;

@@ -164,7 +164,7 @@ namespace Vangsten.Helpers
             _context.StartActivity(intent);
         }
 
-        public bool NewCatch(string metainfo)
+        public bool NewCatch(string metainfo = null)
         {
             Log(LogType.CatchNew);
 
@@ -187,7 +187,7 @@ namespace Vangsten.Helpers
             return true;
         }
 
-        public bool EditCatch(string id, string metainfo)
+        public bool EditCatch(string id, string metainfo = null)
         {
             Log(LogType.CatchEdit, id);
 
