@@ -107,13 +107,6 @@ namespace Vangsten.Server
             return Text("OK");
         }
 
-        // rank 1 = most catches
-        public int Ranking(User u)
-        {
-            var mine = _s.Catches.Count(q => q.UserId == u.Id);
-            return 1 + _s.Users.Count(o => _s.Catches.Count(q => q.UserId == o.Id) > mine);
-        }
-
         public IResult GetProfile(Req r)
         {
             var u = r.User;
@@ -122,7 +115,7 @@ namespace Vangsten.Server
                 new XElement("FirstName", u.FirstName), new XElement("LastName", u.LastName), new XElement("State", u.State), new XElement("City", u.City),
                 new XElement("Gender", u.Gender), new XElement("Bio", u.Bio), new XElement("Equipment", u.Equipment),
                 new XElement("IsSupporter", u.IsSupporter ? "true" : "false"), new XElement("IsFacebookConnected", "false"), new XElement("IsTwitterConnected", "false"),
-                new XElement("HasProfilePicture", u.Avatar != null ? "true" : "false"), new XElement("Ranking", Ranking(u))).ToString(), Xml);
+                new XElement("HasProfilePicture", u.Avatar != null ? "true" : "false"), new XElement("Ranking", _s.Ranking(u))).ToString(), Xml);
         }
 
         public IResult UpdateProfile(Req r)

@@ -173,7 +173,7 @@ namespace Vangsten.Server
             sb.Append("<p>" + H(string.Join(", ", new[] { u.City, u.State }.Where(q => !string.IsNullOrEmpty(q)))) + "</p>\n");
             if (u.Bio != "") sb.Append("<p>" + H(u.Bio) + "</p>\n");
             if (u.Equipment != "") sb.Append("<p>Uitrusting: " + H(u.Equipment) + "</p>\n");
-            sb.Append("<p>" + catches.Count + (catches.Count == 1 ? " vangst" : " vangsten") + ", ranglijst: " + new Api(_s).Ranking(u) + (u.IsSupporter ? ", supporter" : "") + "</p>\n");
+            sb.Append("<p>" + catches.Count + (catches.Count == 1 ? " vangst" : " vangsten") + ", ranglijst: " + _s.Ranking(u) + (u.IsSupporter ? ", supporter" : "") + "</p>\n");
             if (viewer != null && viewer.Id == u.Id) sb.Append("<p>" + A("app://editprofile", "Profiel bewerken") + "</p>\n");
             else if (viewer != null) sb.Append("<p>" + A("app://newmsg#" + u.Id, "Stuur een bericht") + "</p>\n");
             sb.Append(CatchList(catches, viewer, viewer != null && viewer.Id == u.Id, "Nog geen vangsten."));

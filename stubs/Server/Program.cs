@@ -48,6 +48,8 @@ namespace Vangsten.Server
         /// <summary>Starts the server on url (e.g. http://127.0.0.1:0 for a free port); app.Urls tells the bound address.</summary>
         public static WebApplication Start(string url)
         {
+            // loopback only, whatever host the url names; port 0 picks a free one
+            url = "http://127.0.0.1:" + new Uri(url.Replace("://*", "://0.0.0.0").Replace("://+", "://0.0.0.0")).Port;
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
             builder.WebHost.UseUrls(url);
             builder.Logging.SetMinimumLevel(LogLevel.Warning);

@@ -145,6 +145,13 @@ namespace Vangsten.Server
             }
         }
 
+        // rank 1 = most catches
+        public int Ranking(User u)
+        {
+            var mine = Catches.Count(q => q.UserId == u.Id);
+            return 1 + Users.Count(o => Catches.Count(q => q.UserId == o.Id) > mine);
+        }
+
         public bool IsBuddy(int ownerId, int buddyUserId) { return Buddies.Any(q => q.UserId == ownerId && q.BuddyUserId == buddyUserId); }
 
         // may viewer see the owner's spots (locations) or private photos?
