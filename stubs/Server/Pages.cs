@@ -285,9 +285,9 @@ namespace Vangsten.Server
         {
             var u = Viewer(r);
             if (u == null) return Page("Supporter", "<p>Met een supporteraccount steun je de Vangsten app.</p>\n" + LoggedOut());
-            if (r.Get("word") == "1") u.IsSupporter = true;
+            // billing stand-in: paying can't be had here, so nobody becomes a supporter through this page
             return Page("Supporter", u.IsSupporter ? "<p>Je bent supporter. Bedankt voor je steun!</p>"
-                : "<p>Met een supporteraccount steun je de Vangsten app.</p>\n<p>" + A("/supporter?word=1", "Word supporter") + "</p>");
+                : "<p>Met een supporteraccount steun je de Vangsten app.</p>\n<p>Supporter worden kan (nog) niet via deze site.</p>");
         }
 
         // the pages opened in the external browser: licence, roadmap, feedback, barometer
