@@ -106,6 +106,7 @@ namespace Android.Views
 
         public View GetChildAt(int index) => index >= 0 && index < Children.Count ? Children[index] : null;
         public int IndexOfChild(View child) => Children.IndexOf(child);
+        public void RemoveViewAt(int index) { Children[index].Parent = null; Children.RemoveAt(index); }
         public void RequestDisallowInterceptTouchEvent(bool disallow) { }
 
         internal override View Find(int id) => base.Find(id) ?? Children.Select(c => c.Find(id)).FirstOrDefault(v => v != null);

@@ -145,6 +145,7 @@ namespace Android.Widget
     public class TabWidget : LinearLayout
     {
         public TabWidget(Context c, IAttributeSet attrs) : base(c, attrs) { }
+        public View GetChildTabViewAt(int index) => GetChildAt(index);
     }
 
     public class TabHost : FrameLayout
