@@ -151,6 +151,7 @@ namespace Vangsten.Device
                     a = Words(line, 3);
                     var t = Visible(a[1], 0);
                     var text = a.Length > 2 ? a[2] : "";
+                    if (!t.Enabled || !(t is EditText || t is DatePicker)) throw new ArgumentException($"{a[1]} takes no input");
                     if (t is DatePicker dp) Host.Guard(() => dp.DateTime = DateTime.Parse(text, CultureInfo.InvariantCulture));
                     else Host.Guard(() => ((TextView)t).Text = text);
                     return null;
@@ -163,7 +164,7 @@ namespace Vangsten.Device
                         Host.Guard(() => dialog.Press(n, dialog.OnItem));
                         return null;
                     }
-                    var list = (AdapterView)Visible(a[1], 0);
+                    var list = Visible(a[1], 0) as ListView ?? throw new ArgumentException(a[1] + " is not a list");
                     if (n < 0 || n >= (list.RawAdapter?.Count ?? 0)) throw new ArgumentException($"{a[1]} has no row {n}");
                     Host.Guard(() => list.ClickItem(n));
                     return null;

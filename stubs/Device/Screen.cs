@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using Android.App;
 using Android.Preferences;
 using Android.Runtime;
@@ -55,7 +56,13 @@ namespace Vangsten.Device
                     if (Host.Notes.TryGetValue(id, out var n)) sb.AppendLine($"notification [{id}] {n.Title}: {n.Text} (open {id})");
                 Host.NewNotes.Clear();
             }
-            lock (Host.Errors) foreach (var e in Host.Errors.Skip(_errors)) sb.AppendLine("app error: " + e.Split('\n')[0] + " " + e.Split('\n').Skip(1).FirstOrDefault()?.Trim());
+            lock (Host.Errors)
+                foreach (var e in Host.Errors.Skip(_errors))
+                {
+                    var lines = e.Split('\n').Select(l => l.Trim()).ToList();
+                    var at = lines.FirstOrDefault(l => l.StartsWith("at ") && !Regex.IsMatch(l, @"^at (System|Android|Java|Vangsten\.Device)\.")) ?? lines.ElementAtOrDefault(1);
+                    sb.AppendLine("app error: " + lines[0] + " " + at);
+                }
             _errors = Host.Errors.Count;
             return sb.ToString().TrimEnd();
         }

@@ -98,7 +98,7 @@ namespace Android.App
     }
 
     [Flags]
-    public enum PendingIntentFlags { UpdateCurrent = 134217728 }
+    public enum PendingIntentFlags { }
 
     public class PendingIntent : Java.Lang.Object
     {

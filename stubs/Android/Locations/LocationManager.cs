@@ -6,7 +6,7 @@ namespace Android.Locations
 {
     public enum Accuracy { Fine = 1 }
 
-    public enum Availability { OutOfService = 0, TemporarilyUnavailable = 1, Available = 2 }
+    public enum Availability { OutOfService = 0 }
 
     public class Criteria : Java.Lang.Object
     {

@@ -17,7 +17,7 @@ using Android.Views;
 
 namespace Android.Webkit
 {
-    public enum ClientError { Unknown = -1, HostLookup = -2, Connect = -6, Timeout = -8, UnsupportedScheme = -10, TooManyRequests = -15 }
+    public enum ClientError { HostLookup = -2, Connect = -6, Timeout = -8, UnsupportedScheme = -10, TooManyRequests = -15 }
 
     public interface IWebResourceRequest
     {

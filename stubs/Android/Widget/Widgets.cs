@@ -11,7 +11,7 @@ using Android.Views;
 
 namespace Android.Widget
 {
-    public enum Orientation { Horizontal = 0, Vertical = 1 }
+    public enum Orientation { Horizontal = 0 }
 
     public class TextView : View
     {
