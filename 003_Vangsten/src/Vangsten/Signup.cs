@@ -4,6 +4,7 @@ using Android.App;
 using Android.OS;
 using Android.Widget;
 
+using Global.Android.Helpers;
 using Vangsten.Bases;
 using Vangsten.Data;
 using Vangsten.Helpers;

@@ -1,0 +1,10 @@
+using Android.App;
+using Vangsten.Bases;
+
+namespace Vangsten
+{
+    [Activity]
+    public class EditSession : SuperMapActivity
+    {
+    }
+}
