@@ -415,7 +415,7 @@ namespace Vangsten.Server
             var id = r.User == null ? -1 : r.User.Id;
             var b = _s.Refresh(_s.Battles.FirstOrDefault(q => q.Id == r.Int("id") && (q.ChallengerId == id || q.OpponentId == id)));
             if (b == null) return Results.Text(Item("BattleStatus", "Id", r.Int("id"), "Status", "canceled").ToString(), Xml);
-            var left = b.Status == "accepted" || b.Status == "invited" ? b.End - DateTime.Now : TimeSpan.Zero;
+            var left = b.Status == "accepted" || b.Status == "invited" ? b.End - ServerHost.Now : TimeSpan.Zero;
             if (left < TimeSpan.Zero) left = TimeSpan.Zero;
             var winner = b.Status == "accepted" ? _s.Leader(b) : b.Status == "finished" ? b.WinnerId : 0;
             return Results.Text(Item("BattleStatus", "Id", b.Id, "Status", b.Status, "Date", Store.Iso(b.Date), "TimeEnd", b.EndTime, "Description", b.Description,

@@ -22,6 +22,11 @@ namespace Vangsten.Server
         // email -> the password that signup or reset issued last (a person reads it from the console)
         static readonly ConcurrentDictionary<string, string> _issued = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
+        // test-only: how far the server's clock runs ahead, so that a battle's end passes without waiting for it
+        public static TimeSpan ClockAhead;
+
+        internal static DateTime Now => DateTime.Now + ClockAhead;
+
         public static string IssuedPassword(string email)
         {
             string pw;

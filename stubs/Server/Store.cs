@@ -165,7 +165,7 @@ namespace Vangsten.Server
         // an invite that was not accepted in time is canceled; an accepted battle finishes at its end
         public Battle Refresh(Battle b)
         {
-            if (b == null || DateTime.Now < b.End) return b;
+            if (b == null || ServerHost.Now < b.End) return b;
             if (b.Status == "invited") b.Status = "canceled";
             if (b.Status == "accepted")
             {
@@ -184,7 +184,7 @@ namespace Vangsten.Server
         public List<Catch> BattleCatches(Battle b, int userId)
         {
             if (b.AcceptedAt == DateTime.MinValue) return new List<Catch>();
-            var from = b.AcceptedAt.AddSeconds(-b.AcceptedAt.Second);
+            var from = b.AcceptedAt.AddTicks(-(b.AcceptedAt.Ticks % TimeSpan.TicksPerMinute));
             return Catches.Where(q => q.UserId == userId && q.Moment >= from && q.Moment <= b.End
                 && (string.Equals(q["Fish"], b.Species, StringComparison.OrdinalIgnoreCase) || string.Equals(q["Species"], b.Species, StringComparison.OrdinalIgnoreCase))).ToList();
         }
