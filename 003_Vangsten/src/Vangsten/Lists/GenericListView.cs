@@ -54,7 +54,11 @@ namespace Vangsten
             checkAll.Click += CheckAllOnClick;
             _searchText.TextChanged += (sender, args) => Refresh();
             _listView.ItemClick += ListViewOnItemClick;
+        }
 
+        protected override void OnResume()
+        {
+            base.OnResume();
             Refresh();
         }
 
