@@ -63,6 +63,7 @@ namespace Vangsten.Helpers
 
             new ProfileManager(App.Environment).Logoff();
             ((App)_context.ApplicationContext).RefreshWebView = true;
+            ((App)_context.ApplicationContext).Metainfo = "start";
         }
 
         public void EditProfile()
