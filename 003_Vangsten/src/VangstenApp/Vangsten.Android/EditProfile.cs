@@ -110,6 +110,7 @@ namespace Vangsten
             _accountLabel.SetText(Android.Text.Html.FromHtml("<u>Wijzig emailadres of wachtwoord</u>"), TextView.BufferType.Spannable);
 
             BindStatesAdapter();
+            _controller.Update(false);
         }
 
         protected override void OnResume()
@@ -117,7 +118,6 @@ namespace Vangsten
             base.OnResume();
             HookUiEvents();
 
-            _controller.Update(false);
         }
 
         protected override void OnPause()
