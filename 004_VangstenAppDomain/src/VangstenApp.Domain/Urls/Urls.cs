@@ -4,7 +4,7 @@ namespace VangstenApp.Domain.Urls
 {
     public static class Urls
     {
-        public static readonly string License = SetDomain("https://www.anglerhub.example/avw");
+        public static string License { get { return SetDomain("https://www.anglerhub.example/avw"); } }
 
         public static bool TestMode { get; set; }
 
