@@ -95,7 +95,7 @@ namespace Vangsten.Device
             switch (v)
             {
                 case CompoundButton c: return $" [{(c.Checked ? "x" : " ")}] \"{c.Text}\"";
-                case EditText e: return $" \"{e.Text}\"" + (e.Text.Length == 0 && e.Hint != null ? $" (hint: {e.Hint})" : "");
+                case TextView e when e is EditText || (e.Text.Length == 0 && e.Hint != null): return $" \"{e.Text}\"" + (e.Text.Length == 0 && e.Hint != null ? $" (hint: {e.Hint})" : "");
                 case TextView t: return t.Text.Length > 0 || v.Id != 0 ? $" \"{t.Text}\"{(t.Bold ? " (bold)" : "")}" : "";
                 case ImageView i: return i.Image != null ? " " + i.Image : "";
                 case Spinner s: return $" [{s.Selected}] {s.SelectedItem} (of: {string.Join(" | ", Enumerable.Range(0, Math.Min(s.RawAdapter?.Count ?? 0, 20)).Select(i => s.RawAdapter.GetItem(i)))})";

@@ -13,7 +13,8 @@ namespace Java.Lang
         public static implicit operator Object(string value) => new Object { Value = value };
         public static implicit operator Object(int value) => new Object { Value = value };
         public static explicit operator string(Object value) => value == null ? null : (string)value.Value;
-        public static explicit operator int(Object value) => (int)value.Value;
+        // as Xamarin's Convert.ToInt32: no value is 0
+        public static explicit operator int(Object value) => value == null ? 0 : (int)value.Value;
 
         internal static Object Box(object value) => value == null ? null : value as Object ?? new Object { Value = value };
 

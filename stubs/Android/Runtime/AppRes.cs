@@ -108,6 +108,7 @@ namespace Android.Runtime
                 if (v is CompoundButton cb) cb.Checked = Attr(e, "checked") == "true";
             }
             if (v is ImageView iv) iv.Image = Attr(e, "src");
+            if (Attr(e, "tag") != null) v.Tag = Attr(e, "tag");
             var vis = Attr(e, "visibility");
             v.Visibility = vis == "gone" ? ViewStates.Gone : vis == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
             v.Enabled = Attr(e, "enabled") != "false";

@@ -140,6 +140,11 @@ namespace Vangsten.Adapters
             }
         }
 
+        public T Model(int position)
+        {
+            return _items[position];
+        }
+
         public override int Count
         {
             get { return _items.Count; }

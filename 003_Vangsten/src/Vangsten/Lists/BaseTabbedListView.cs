@@ -32,10 +32,12 @@ namespace Vangsten
 
         protected string FieldId => Intent.GetStringExtra("fieldId");
 
+        protected virtual int ContentLayout => Resource.Layout.TabListView;
+
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            SetContentView(Resource.Layout.TabListView);
+            SetContentView(ContentLayout);
 
             ListView = FindViewById<ListView>(Resource.Id.ListView);
             _searchText = FindViewById<EditText>(Resource.Id.SearchText);

@@ -1577,6 +1577,9 @@ namespace Vangsten {
 			// aapt resource value: 0x7f070142
 			public const int wvRefresh = 2131165506;
 			
+			// aapt resource value: 0x7f070143
+			public const int newbaitpanel = 2131165507;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
