@@ -23,7 +23,7 @@ namespace Vangsten.Helpers
             {
                 var sessionInfo = SessionInfo.FromString(json);
 
-                if (sessionInfo.DateEnd > DateTime.Now)
+                if (sessionInfo.DateEnd < DateTime.Now)
                 {
                     Clear();
                 }
