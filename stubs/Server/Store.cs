@@ -180,12 +180,12 @@ namespace Vangsten.Server
             return Battles.Select(Refresh).Any(q => (q.ChallengerId == userId || q.OpponentId == userId) && (q.Status == "invited" || q.Status == "accepted"));
         }
 
-        // the catches of one player that count in the battle: its species, made between acceptance and end
+        // the catches of one player that count in the battle: its species, sent after acceptance and made before the end
+        // (the app dates a catch of "now" a few minutes back, so its moment cannot mark the start)
         public List<Catch> BattleCatches(Battle b, int userId)
         {
             if (b.AcceptedAt == DateTime.MinValue) return new List<Catch>();
-            var from = b.AcceptedAt.AddTicks(-(b.AcceptedAt.Ticks % TimeSpan.TicksPerMinute));
-            return Catches.Where(q => q.UserId == userId && q.Moment >= from && q.Moment <= b.End
+            return Catches.Where(q => q.UserId == userId && q.Created >= b.AcceptedAt && q.Moment <= b.End
                 && (string.Equals(q["Fish"], b.Species, StringComparison.OrdinalIgnoreCase) || string.Equals(q["Species"], b.Species, StringComparison.OrdinalIgnoreCase))).ToList();
         }
 
