@@ -29,7 +29,15 @@ namespace Vangsten.Server
             new object[] { "Battle", "app://battle", true },
             new object[] { "Mijn profiel", "app://profile#{id}", true },
             new object[] { "Profiel bewerken", "app://editprofile", true },
-            new object[] { "Berichten", "app://url#Berichten!{base}/app/berichten/indexn", true },
+            new object[] { "Berichten", "app://messages", true },
+            new object[] { "Battles", "app://battles", true },
+            new object[] { "Vismaten", "app://buddies", true },
+            new object[] { "Notificaties", "app://notifications", null },
+            new object[] { "Nieuws", "app://news", null },
+            new object[] { "Account", "app://account", true },
+            new object[] { "Supporter", "app://url#Supporter!{base}/supporter", null },
+            new object[] { "Nieuw in deze versie", "app://update", null },
+            new object[] { "Feedback", "app://feedback", null },
             new object[] { "Info", "app://info", null },
         };
 
@@ -208,8 +216,34 @@ namespace Vangsten.Server
                 new[] { "Opmerkingen", H(c["Comments"]) },
             };
             sb.Append("<table>\n" + string.Concat(rows.Where(q => q[1] != "").Select(q => "<tr><td>" + q[0] + "</td><td>" + q[1] + "</td></tr>\n")) + "</table>\n");
+            sb.Append("<p>" + (c.Likes.Count == 1 ? "1 visser vindt" : c.Likes.Count + " vissers vinden") + " dit mooi");
+            if (viewer != null && !c.Likes.Contains(viewer.Id)) sb.Append(" " + A("/foto/like?id=" + c.Id, "Vind ik mooi"));
+            sb.Append("</p>\n" + string.Concat(c.Comments.Select(q => "<p>" + A("app://profile#" + q.FromUserId, _s.UserById(q.FromUserId).FullName) + ": " + H(q.Text) + "</p>\n")));
+            if (viewer != null) sb.Append("<p>" + A("/foto/reageer?id=" + c.Id + "&tekst=Mooie vangst!", "Mooie vangst!") + " | " + A("/foto/reageer?id=" + c.Id + "&tekst=Gefeliciteerd!", "Gefeliciteerd!")
+                + "</p>\n<form action=\"/foto/reageer\"><input type=\"hidden\" name=\"id\" value=\"" + c.Id + "\"><input type=\"text\" name=\"tekst\"><input type=\"submit\" value=\"Reageren\"></form>\n");
             if (viewer != null && viewer.Id == c.UserId) sb.Append("<p>" + A("app://edit#" + c.Id, "Bewerken") + " | " + A("app://setfoto#" + c.Id, "Foto toevoegen") + "</p>\n");
             return Page((c["Fish"] + " " + (c["Length"] != "" && c["Length"] != "0" ? c["Length"] + " cm" : c["Weight"])).Trim(), sb.ToString());
+        }
+
+        // a like or a comment (link or form, GET with the page session): the owner gets a notification
+        public IResult Like(Req r)
+        {
+            var u = SessionUser(r);
+            var c = _s.Catches.FirstOrDefault(q => q.Id == r.Int("id"));
+            if (u == null || c == null) return Details(r);
+            if (r.Path == "foto/like" && !c.Likes.Contains(u.Id))
+            {
+                c.Likes.Add(u.Id);
+                _s.Notify(c.UserId, u, "photolike", c.Id, u.FullName + " vindt je " + c["Fish"] + " mooi");
+            }
+            else if (r.Path == "foto/reageer")
+            {
+                var text = r.Get("tekst").Replace('+', ' ').Trim();
+                if (text == "") return Page("Reageren", "<p>Schrijf eerst een reactie.</p>\n<p>" + A("/foto/pub?id=" + c.Id, "Terug") + "</p>");
+                c.Comments.Add(new Message { FromUserId = u.Id, Text = text, Date = DateTime.Now });
+                _s.Notify(c.UserId, u, "photocom", c.Id, u.FullName + " reageerde op je " + c["Fish"] + ": " + text);
+            }
+            return Results.Redirect("/foto/pub?id=" + c.Id);
         }
 
         public IResult Messages(Req r)
@@ -242,7 +276,9 @@ namespace Vangsten.Server
             if (r.F.ContainsKey("tekst"))
             {
                 if (Field(r, "tekst") == "") return Page("Nieuw bericht", "<p>Schrijf eerst een bericht.</p>\n<p>" + A("/app/berichten/schrijf?ontvanger=" + to.Id, "Terug") + "</p>");
-                _s.Messages.Add(new Message { Id = _s.NewId("message"), FromUserId = u.Id, ToUserId = to.Id, Subject = Field(r, "onderwerp"), Text = Field(r, "tekst"), Date = DateTime.Now });
+                var m = new Message { Id = _s.NewId("message"), FromUserId = u.Id, ToUserId = to.Id, Subject = Field(r, "onderwerp"), Text = Field(r, "tekst"), Date = DateTime.Now };
+                _s.Messages.Add(m);
+                _s.Notify(to.Id, u, "message", m.Id, "Nieuw bericht van " + u.FullName + (m.Subject == "" ? "" : ": " + m.Subject));
                 return Page("Nieuw bericht", "<p>Je bericht aan " + H(to.FullName) + " is verstuurd.</p>\n<p>" + A("app://OK", "Sluiten") + "</p>");
             }
             return Page("Nieuw bericht", "<p>Aan: " + H(to.FullName) + "</p>\n<form method=\"post\" action=\"/app/berichten/schrijf?ontvanger=" + to.Id + "\">\n"

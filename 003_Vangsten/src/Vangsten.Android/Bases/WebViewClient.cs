@@ -119,6 +119,30 @@ namespace Vangsten.Bases
                     case "goonline":
                         App.MainScreen.GoOnline();
                         break;
+                    case "battles":
+                        _intentHelper.Battles();
+                        break;
+                    case "buddies":
+                        _intentHelper.Buddies();
+                        break;
+                    case "notifications":
+                        _intentHelper.Notifications();
+                        break;
+                    case "news":
+                        _intentHelper.News();
+                        break;
+                    case "messages":
+                        _intentHelper.Messages();
+                        break;
+                    case "account":
+                        _intentHelper.OnlineAccount();
+                        break;
+                    case "update":
+                        _intentHelper.UpdateScreen();
+                        break;
+                    case "feedback":
+                        _intentHelper.Feedback();
+                        break;
                 }
             }
             else if (url.ToLower().Contains("doubleclick.net"))
