@@ -380,6 +380,7 @@ namespace Vangsten.Server
                 if (b.Date == DateTime.MinValue) b.Date = DateTime.Now.Date;
                 if (b.EndDate == DateTime.MinValue) b.EndDate = b.Date;
                 _s.Battles.Add(b);
+                _s.Notify(opponent.Id, r.User, "battle", b.Id, r.User.FullName + " daagt je uit voor een battle op " + b.Species);
                 return Text(b.Id);
             }
             var battle = _s.Refresh(_s.Battles.FirstOrDefault(q => q.Id == remoteId));
@@ -421,6 +422,13 @@ namespace Vangsten.Server
             return Results.Text(Item("BattleStatus", "Id", b.Id, "Status", b.Status, "Date", Store.Iso(b.Date), "TimeEnd", b.EndTime, "Description", b.Description,
                 "HoursRemaining", (int)left.TotalHours, "MinutesRemaining", left.Minutes, "ChallengerScore", _s.ScoreText(b, b.ChallengerId),
                 "OpponentScore", _s.ScoreText(b, b.OpponentId), "ChallengerId", b.ChallengerId, "OpponentId", b.OpponentId, "WinnerUserId", winner).ToString(), Xml);
+        }
+
+        public IResult Notifications(Req r)
+        {
+            var id = r.User == null ? -1 : r.User.Id;
+            return Resultset(r, _s.Notices.Where(q => q.UserId == id).Select(n => Item("N", "Id", n.Id, "UserId", n.UserId, "FromUserId", n.FromUserId,
+                "LinkId", n.LinkId, "Type", n.Type, "Text", n.Text, "Date", Store.Iso(n.Date), "Notify", 1)));
         }
 
         // ---- logging

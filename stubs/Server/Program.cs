@@ -34,6 +34,9 @@ namespace Vangsten.Server
             Console.WriteLine("Vangsten-server: wachtwoord voor {0}: {1}", email, password);
         }
 
+        /// <summary>The state of the server started last: tests look at what reached it (under lock).</summary>
+        public static Store State { get; private set; }
+
         public static void Main(string[] args)
         {
             var url = DefaultUrl;
@@ -54,7 +57,7 @@ namespace Vangsten.Server
             builder.WebHost.UseUrls(url);
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             var app = builder.Build();
-            var store = new Store();
+            var store = State = new Store();
             var routes = Routes(store);
             app.Map("/{**path}", async ctx =>
             {
@@ -102,6 +105,8 @@ namespace Vangsten.Server
                 { "baits/baits", r => api.List(r, s.Baits) },
                 { "lists/alltextvalues", r => api.List(r, s.TextValues) },
                 { "lists/mysessions", api.MySessions },
+                { "lists/news", r => api.List(r, s.News) },
+                { "lists/notifications", api.Notifications },
                 { "baits/addmybait", api.AddMyBait },
                 { "baits/removemybait", api.RemoveMyBait },
                 { "buddies/mybuddies", api.MyBuddies },
@@ -134,6 +139,8 @@ namespace Vangsten.Server
                 { "app/berichten/lees", pages.Read },
                 { "app/content/item", pages.Content },
                 { "foto/pub", pages.Details },
+                { "foto/like", pages.Like },
+                { "foto/reageer", pages.Like },
                 { "p", pages.Details },
                 { "account", pages.Account },
                 { "supporter", pages.Supporter },

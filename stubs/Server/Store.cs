@@ -26,6 +26,8 @@ namespace Vangsten.Server
         public Dictionary<string, string> F = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         public byte[][] Photo = new byte[6][];
         public bool[] Done = new bool[6], Private = new bool[6];
+        public readonly List<int> Likes = new List<int>();
+        public readonly List<Message> Comments = new List<Message>();
 
         public string this[string name] { get { string v; return F.TryGetValue(name, out v) ? v ?? "" : ""; } }
 
@@ -70,11 +72,19 @@ namespace Vangsten.Server
         public bool Read;
     }
 
+    // a notification for UserId (api lists/notifications): a like, a comment, a message or a battle invite
+    public class Notice
+    {
+        public int Id, UserId, FromUserId, LinkId;
+        public string Type, Text;
+        public DateTime Date;
+    }
+
     public class Store
     {
         public static readonly CultureInfo Nl = new CultureInfo("nl-NL");
 
-        public readonly List<Dictionary<string, string>> Fishes, Baits, TextValues = new List<Dictionary<string, string>>();
+        public readonly List<Dictionary<string, string>> Fishes, Baits, News, TextValues = new List<Dictionary<string, string>>();
         public readonly Dictionary<string, double[]> Stations;
         public readonly List<User> Users = new List<User>();
         public readonly Dictionary<string, int> Keys = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
@@ -85,6 +95,7 @@ namespace Vangsten.Server
         public readonly List<Session> Sessions = new List<Session>();
         public readonly List<Battle> Battles = new List<Battle>();
         public readonly List<Message> Messages = new List<Message>();
+        public readonly List<Notice> Notices = new List<Notice>();
         public readonly List<string[]> PushRegistrations = new List<string[]>();
         public readonly List<Dictionary<string, string>> LogEvents = new List<Dictionary<string, string>>(), Exceptions = new List<Dictionary<string, string>>();
         readonly Dictionary<string, int> _ids = new Dictionary<string, int>();
@@ -93,6 +104,7 @@ namespace Vangsten.Server
         {
             public List<Dictionary<string, string>> Fishes { get; set; }
             public List<Dictionary<string, string>> Baits { get; set; }
+            public List<Dictionary<string, string>> News { get; set; }
             public Dictionary<string, string[]> TextValues { get; set; }
             public Dictionary<string, double[]> Stations { get; set; }
         }
@@ -106,8 +118,10 @@ namespace Vangsten.Server
                 Fishes = seed.Fishes;
                 Baits = seed.Baits;
                 Stations = seed.Stations;
+                News = seed.News;
                 foreach (var f in Fishes) f["Id"] = NewId("fish").ToString();
                 foreach (var b in Baits) b["Id"] = NewId("bait").ToString();
+                foreach (var n in News) n["Id"] = NewId("news").ToString();
                 foreach (var t in seed.TextValues)
                     foreach (var v in t.Value)
                         TextValues.Add(new Dictionary<string, string> { { "Id", NewId("textvalue").ToString() }, { "Type", t.Key }, { "Value", v } });
@@ -120,6 +134,11 @@ namespace Vangsten.Server
             _ids.TryGetValue(table, out id);
             _ids[table] = ++id;
             return id;
+        }
+
+        public void Notify(int userId, User from, string type, int linkId, string text)
+        {
+            if (userId != from.Id) Notices.Add(new Notice { Id = NewId("notice"), UserId = userId, FromUserId = from.Id, LinkId = linkId, Type = type, Text = text, Date = DateTime.Now });
         }
 
         public User UserById(int id) { return Users.FirstOrDefault(q => q.Id == id); }

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -56,6 +57,15 @@ namespace Vangsten
             _listView.ItemClick += ListViewOnItemClick;
 
             Refresh();
+            if (_listType == "notifications")
+            {
+                Task.Run(async () =>
+                {
+                    using (var syncer = new SyncManager(new AndroidSqlWrapperProvider(), App.Environment).GetNotificationsSyncer())
+                        await syncer.UpdateList(true, s => { });
+                    RunOnUiThread(Refresh);
+                });
+            }
         }
 
         private void Refresh()

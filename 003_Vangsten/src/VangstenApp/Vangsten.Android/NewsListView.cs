@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -30,6 +31,13 @@ namespace Vangsten
                 if(b != null)
                     b.Visibility = ViewStates.Visible;
             }
+
+            Task.Run(async () =>
+            {
+                using (var syncer = new SyncManager(new AndroidSqlWrapperProvider(), App.Environment).GetNewsSyncer())
+                    await syncer.UpdateList(true, s => { });
+                RunOnUiThread(Refresh);
+            });
         }
 
         protected override string[] TabTitles => new[] { "Alles", "NORSAFEN", "Onderzoek", "Markt" };

@@ -213,6 +213,16 @@ namespace VangstenApp.Domain.Urls
             return SetDomain("https://api.anglerhub.example/lists/mysessions/?lastupdate={0}&offset={1}&take={2}");
         }
 
+        public static string NewsList()
+        {
+            return SetDomain("https://api.anglerhub.example/lists/news/?lastupdate={0}&offset={1}&take={2}");
+        }
+
+        public static string NotificationsList()
+        {
+            return SetDomain("https://api.anglerhub.example/lists/notifications/?lastupdate={0}&offset={1}&take={2}");
+        }
+
         public static string SpecRec()
         {
             return SetDomain("https://api.anglerhub.example/catch/specrec/");

@@ -305,6 +305,7 @@ namespace Vangsten.Helpers
             if (new[] { "photolike", "photocom" }.Contains(item.Type)) CatchDetails(item.LinkId.ToString());
             if (item.Type.ToLower() == "message") ShowMessage(item.LinkId.ToString());
             if (item.Type.ToLower() == "url") External(item.Url);
+            if (item.Type.ToLower() == "battle") Battle();
         }
 
         public void CatchDetails(string id)

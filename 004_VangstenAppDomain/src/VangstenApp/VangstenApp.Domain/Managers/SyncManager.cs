@@ -29,7 +29,9 @@ namespace VangstenApp.Domain.Managers
 				GetMyCatchesSyncer (),
 				GetTextvaluesSyncer (),
 				GetBuddySyncer (),
-				GetMySessionsSyncer ()
+				GetMySessionsSyncer (),
+				GetNewsSyncer (),
+				GetNotificationsSyncer ()
 			};
 		}
 
@@ -100,6 +102,14 @@ namespace VangstenApp.Domain.Managers
 
 		public ModelSyncer<SessionModel> GetMySessionsSyncer () {
 			return new ModelSyncer<SessionModel> ("Sessies", this._environment, new DataProvider<SessionModel> (this._wrapper.GetWrapper (this._environment, "mysessions.db")), Urls.Urls.MySessionsList (), false);
+		}
+
+		public ModelSyncer<NewsModel> GetNewsSyncer () {
+			return new ModelSyncer<NewsModel> ("Nieuws", this._environment, new DataProvider<NewsModel> (this._wrapper.GetWrapper (this._environment, "news.db")), Urls.Urls.NewsList (), true);
+		}
+
+		public ModelSyncer<NotificationModel> GetNotificationsSyncer () {
+			return new ModelSyncer<NotificationModel> ("Notificaties", this._environment, new DataProvider<NotificationModel> (this._wrapper.GetWrapper (this._environment, "notifications.db")), Urls.Urls.NotificationsList (), false);
 		}
 	}
 }
