@@ -62,6 +62,7 @@ namespace Vangsten.Device
             Host.AppAssembly = _app;
             Host.AppDir = Path.GetDirectoryName(_app.Location);
             if (_server != null) Host.MetaOverrides["testmode"] = "1";
+            Host.Online = !File.Exists(Path.Combine(DataDir, "net-off"));
             HttpClient.DefaultProxy = _server != null ? new WebProxy(_server) : _systemProxy;
             DiagnosticListener.AllListeners.Subscribe(Watch);
             new Thread(Host.Loop) { IsBackground = true, Name = "UI" }.Start();
@@ -222,7 +223,10 @@ namespace Vangsten.Device
                     Host.Open(int.Parse(Words(line, 2)[1]));
                     return null;
                 case "net":
+                    // like flight mode, the setting outlives the app: a restart on this data folder keeps it
                     Host.Online = Words(line, 2)[1] != "off";
+                    if (Host.Online) File.Delete(Path.Combine(DataDir, "net-off"));
+                    else File.WriteAllText(Path.Combine(DataDir, "net-off"), "");
                     return null;
                 default:
                     throw new ArgumentException("unknown command " + command);
