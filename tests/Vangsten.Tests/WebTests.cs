@@ -124,7 +124,7 @@ namespace Vangsten.Tests
         }
 
         [Fact]
-        public void OfflineWorkUntilGoingOnlineAgain()
+        public void OfflineCatchIsKeptAndPostedOnGoingOnline()
         {
             var jan = Phone.NewAccount("Jan", "Vis");
             string data;
@@ -132,6 +132,9 @@ namespace Vangsten.Tests
             {
                 data = phone.Device.DataDir;
                 phone.LogIn(jan);
+                phone.Do("tap btnFangst"); // the lists come while online
+                phone.Do("button OK");
+                phone.Do("back");
                 phone.Do("net off");
             }
             Thread.Sleep(5000); // the app holds its connection check 5 s (its environment is static: in this process it outlives the phone)
@@ -143,10 +146,18 @@ namespace Vangsten.Tests
                 phone.Do("button Ja"); // still no connection: offline again
                 Assert.Contains("Je werkt offline", phone.Do("button Ok"));
 
-                phone.Do("net on");
+                Link(phone, "Nieuwe vangst");
+                foreach (var command in new[] { "tap fishButton", "select tabhost 1", "type SearchText snoek", "item ListView 0", "type lengthText 72",
+                    "tap baitButton", "select tabhost 2", "type SearchText kopyto", "item ListView 0", "tap saveButton", "tap watertypeButton", "item ListView 1",
+                    "tap saveButton", "tap saveButton", "net on", "wait 5", "tap btnSettings" })
+                    phone.Do(command);
+                Assert.Contains("tvSubtitle TextView \"1 vangst klaar om te verzenden\"", phone.Do("back"));
+                Assert.Contains("Je werkt offline", phone.Screen);
+
                 Link(phone, "Online gaan");
                 Assert.Contains("scope=mooiste", phone.Do("button Ja"));
-                Assert.Contains("-> app://news", phone.Screen);
+                lock (ServerHost.State)
+                    Assert.Single(ServerHost.State.Catches, c => c.UserId == Account(jan).Id && c["Fish"].ToLower() == "snoek" && c["Length"] == "72");
             }
         }
 

@@ -57,7 +57,7 @@ namespace Vangsten
             _listView.ItemClick += ListViewOnItemClick;
 
             Refresh();
-            if (_listType == "notifications")
+            if (_listType == "notifications" && !App.Environment.IsOffline)
             {
                 Task.Run(async () =>
                 {

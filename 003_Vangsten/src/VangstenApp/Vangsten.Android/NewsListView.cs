@@ -32,12 +32,15 @@ namespace Vangsten
                     b.Visibility = ViewStates.Visible;
             }
 
-            Task.Run(async () =>
+            if (!App.Environment.IsOffline)
             {
-                using (var syncer = new SyncManager(new AndroidSqlWrapperProvider(), App.Environment).GetNewsSyncer())
-                    await syncer.UpdateList(true, s => { });
-                RunOnUiThread(Refresh);
-            });
+                Task.Run(async () =>
+                {
+                    using (var syncer = new SyncManager(new AndroidSqlWrapperProvider(), App.Environment).GetNewsSyncer())
+                        await syncer.UpdateList(true, s => { });
+                    RunOnUiThread(Refresh);
+                });
+            }
         }
 
         protected override string[] TabTitles => new[] { "Alles", "NORSAFEN", "Onderzoek", "Markt" };

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Android.App;
 using Firebase.Messaging;
 
@@ -12,12 +11,11 @@ namespace Vangsten.Push
         {
             try
             {
-                var data = message.Data ?? new Dictionary<string, string>();
-                data.TryGetValue("type", out var type);
-                data.TryGetValue("title", out var title);
-                data.TryGetValue("message", out var text);
+                message.Data.TryGetValue("type", out var type);
+                message.Data.TryGetValue("title", out var title);
+                message.Data.TryGetValue("message", out var text);
 
-                PushHandlerService.CreateNotification(this, title ?? message.GetNotification()?.Title, text ?? message.GetNotification()?.Body, type ?? "");
+                PushHandlerService.CreateNotification(this, title, text, type ?? "");
             }
             catch
             {
