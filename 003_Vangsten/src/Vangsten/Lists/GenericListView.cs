@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -60,6 +61,15 @@ namespace Vangsten
         {
             base.OnResume();
             Refresh();
+            if (_listType == "notifications" && !App.Environment.IsOffline)
+            {
+                Task.Run(async () =>
+                {
+                    using (var syncer = new SyncManager(new AndroidSqlWrapperProvider(), App.Environment).GetNotificationsSyncer())
+                        await syncer.UpdateList(true, s => { });
+                    RunOnUiThread(Refresh);
+                });
+            }
         }
 
         private void Refresh()

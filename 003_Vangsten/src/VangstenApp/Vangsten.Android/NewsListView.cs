@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -29,6 +30,16 @@ namespace Vangsten
             {
                 if(b != null)
                     b.Visibility = ViewStates.Visible;
+            }
+
+            if (!App.Environment.IsOffline)
+            {
+                Task.Run(async () =>
+                {
+                    using (var syncer = new SyncManager(new AndroidSqlWrapperProvider(), App.Environment).GetNewsSyncer())
+                        await syncer.UpdateList(true, s => { });
+                    RunOnUiThread(Refresh);
+                });
             }
         }
 
