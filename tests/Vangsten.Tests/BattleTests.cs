@@ -1,8 +1,6 @@
 using System;
-using Vangsten.Data;
+using System.Text.RegularExpressions;
 using Vangsten.Server;
-using VangstenApp.Domain.Data.Models;
-using VangstenApp.Domain.Managers;
 using Xunit;
 
 namespace Vangsten.Tests
@@ -14,6 +12,12 @@ namespace Vangsten.Tests
             var phone = new Phone(dataDir);
             if (dataDir == null) phone.LogIn(email);
             return phone;
+        }
+
+        // follows the main page's link to an app:// action
+        static string Link(Phone phone, string href)
+        {
+            return phone.Do("link " + Regex.Match(phone.Screen, @"link \[(\d+)\] [^\n]* -> " + Regex.Escape(href) + "$", RegexOptions.Multiline).Groups[1].Value);
         }
 
         // a new battle against the user found by name: biggest pike, ending the day after tomorrow at 0:00
@@ -33,16 +37,14 @@ namespace Vangsten.Tests
             phone.Do("tap rightBtn");
         }
 
-        // a catch saved on the phone, posted when the main screen resumes
-        static void Catch(Phone phone, string fish, int length)
+        // a pike of the given length recorded on the catch screen; the main screen posts it when it is back
+        static void Catch(Phone phone, int length)
         {
-            var env = new global::Vangsten.Providers.EnvironmentProvider(phone.Device.Activity);
-            new CatchManager(new AndroidSqlWrapperProvider(), env).SaveLocal(new CatchModel
-            {
-                Fish = fish, Length = length, Count = 1, Date = DateTime.Today, Time = DateTime.Now.ToString("HH:mm"), Type = 1
-            }, true);
-            phone.Do("tap btnSettings");
-            phone.Do("back");
+            if (phone.Do("tap btnFangst").Contains("dialog \"Bijwerken\"")) phone.Do("button OK");
+            foreach (var command in new[] { "tap fishButton", "select tabhost 1", "type SearchText snoek", "item ListView 0", "type lengthText " + length,
+                "tap baitButton", "select tabhost 2", "type SearchText scopex", "item ListView 0", "tap saveButton",
+                "tap watertypeButton", "item ListView 1", "tap saveButton", "tap saveButton", "wait" })
+                phone.Do(command);
         }
 
         [Fact]
@@ -67,8 +69,7 @@ namespace Vangsten.Tests
                 Assert.Contains("Je bent uitgedaagd", b.Do("tap btnBattle"));
                 Assert.Contains("OpponentScoreLabel TextView \"nog geen vangsten\"", b.Do("tap rightBtn"));
                 b.Do("back");
-                Catch(b, "Snoek", 60);
-                Catch(b, "Baars", 70);
+                Catch(b, 60);
                 Assert.Contains("OpponentScoreLabel TextView \"60 cm\"", b.Do("tap btnBattle"));
                 Assert.Contains("Bram neemt de leiding!", b.Screen);
             }
@@ -76,7 +77,7 @@ namespace Vangsten.Tests
             {
                 using (var a = LoggedIn(anna, dirA))
                 {
-                    Catch(a, "snoek", 45);
+                    Catch(a, 45);
                     a.Do("tap btnBattle");
                     Assert.Contains("ChallengerScoreLabel TextView \"45 cm\"", a.Screen);
                     Assert.Contains("OpponentScoreLabel TextView \"60 cm\"", a.Screen);
@@ -84,6 +85,8 @@ namespace Vangsten.Tests
                     Assert.Contains("Uitslag: Bram wint!", a.Do("tap rightBtn"));
                     a.Do("back");
                     Assert.Contains("btnBattle ImageButton @drawable/battle", a.Do("wait"));
+                    Assert.Contains("Anna vs Bram, grootste vis snoek | Verloren", Link(a, "app://battles"));
+                    Assert.Contains("Uitslag: Bram wint!", a.Do("item ListView 0"));
                 }
                 using (var b = LoggedIn(bram, dirB))
                 {
@@ -93,6 +96,42 @@ namespace Vangsten.Tests
             finally
             {
                 ServerHost.ClockAhead = TimeSpan.Zero;
+            }
+        }
+
+        [Fact]
+        public void BuddyIsAddedWithPermissionAndRemovedOnTheServer()
+        {
+            var gijs = Phone.NewAccount("Gijs", "Graskarper");
+            Phone.NewAccount("Henk", "Houting");
+            using (var g = LoggedIn(gijs))
+            {
+                Link(g, "app://buddies");
+                g.Do("select tabhost 1");
+                g.Do("type SearchText Henk");
+                Assert.Contains("[0] Henk Houting | Ziet geen stekken of privé-foto's {item_delete}", g.Do("item ListView 0"));
+                Assert.Contains("nameTextView TextView \"Henk Houting\"", g.Do("item ListView 0"));
+                g.Do("tap toggleSeeLocations");
+                Assert.Contains("[0] Henk Houting (bold) | Mag stekken zien", g.Do("tap saveButton"));
+                g.Do("back");
+                g.Do("wait");
+            }
+            // on another phone the buddy comes with the sync (the battle screen runs it); removed there, the server offers him again
+            using (var g = LoggedIn(gijs))
+            {
+                g.Do("tap btnBattle");
+                g.Do("back");
+                Assert.Contains("[0] Henk Houting (bold) | Mag stekken zien", Link(g, "app://buddies"));
+                g.Do("select tabhost 1");
+                Assert.DoesNotContain("  [0]", g.Do("type SearchText Henk"));
+                g.Do("select tabhost 0");
+                g.Do("tap item_delete 0");
+                Assert.DoesNotContain("  [0]", g.Do("button Ja"));
+                g.Do("back");
+                g.Do("wait");
+                Link(g, "app://buddies");
+                g.Do("select tabhost 1");
+                Assert.Contains("[0] Henk Houting", g.Do("type SearchText Henk"));
             }
         }
 
