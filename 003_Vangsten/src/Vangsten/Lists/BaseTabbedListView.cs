@@ -49,7 +49,6 @@ namespace Vangsten
             {
                 TabHost.AddTab(Tab(title));
             }
-            SetTabStyle(TabTextSize, 40, true, TabWidth);
             ShowTab();
 
             TabHost.TabChanged += (sender, args) => ShowTab();

@@ -55,12 +55,7 @@ namespace Vangsten
             checkAll.Click += CheckAllOnClick;
             _searchText.TextChanged += (sender, args) => Refresh();
             _listView.ItemClick += ListViewOnItemClick;
-        }
 
-        protected override void OnResume()
-        {
-            base.OnResume();
-            Refresh();
             if (_listType == "notifications" && !App.Environment.IsOffline)
             {
                 Task.Run(async () =>
@@ -70,6 +65,12 @@ namespace Vangsten
                     RunOnUiThread(Refresh);
                 });
             }
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            Refresh();
         }
 
         private void Refresh()
