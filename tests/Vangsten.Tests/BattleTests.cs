@@ -1,5 +1,4 @@
 using System;
-using System.Text.RegularExpressions;
 using Vangsten.Server;
 using Xunit;
 
@@ -12,12 +11,6 @@ namespace Vangsten.Tests
             var phone = new Phone(dataDir);
             if (dataDir == null) phone.LogIn(email);
             return phone;
-        }
-
-        // follows the main page's link to an app:// action
-        static string Link(Phone phone, string href)
-        {
-            return phone.Do("link " + Regex.Match(phone.Screen, @"link \[(\d+)\] [^\n]* -> " + Regex.Escape(href) + "$", RegexOptions.Multiline).Groups[1].Value);
         }
 
         // a new battle against the user found by name: biggest pike, ending the day after tomorrow at 0:00
@@ -85,7 +78,7 @@ namespace Vangsten.Tests
                     Assert.Contains("Uitslag: Bram wint!", a.Do("tap rightBtn"));
                     a.Do("back");
                     Assert.Contains("btnBattle ImageButton @drawable/battle", a.Do("wait"));
-                    Assert.Contains("Anna vs Bram, grootste vis snoek | Verloren", Link(a, "app://battles"));
+                    Assert.Contains("Anna vs Bram, grootste vis snoek | Verloren", a.Link("app://battles"));
                     Assert.Contains("Uitslag: Bram wint!", a.Do("item ListView 0"));
                 }
                 using (var b = LoggedIn(bram, dirB))
@@ -106,7 +99,7 @@ namespace Vangsten.Tests
             Phone.NewAccount("Henk", "Houting");
             using (var g = LoggedIn(gijs))
             {
-                Link(g, "app://buddies");
+                g.Link("app://buddies");
                 g.Do("select tabhost 1");
                 g.Do("type SearchText Henk");
                 Assert.Contains("[0] Henk Houting | Ziet geen stekken of privé-foto's {item_delete}", g.Do("item ListView 0"));
@@ -121,7 +114,7 @@ namespace Vangsten.Tests
             {
                 g.Do("tap btnBattle");
                 g.Do("back");
-                Assert.Contains("[0] Henk Houting (bold) | Mag stekken zien", Link(g, "app://buddies"));
+                Assert.Contains("[0] Henk Houting (bold) | Mag stekken zien", g.Link("app://buddies"));
                 g.Do("select tabhost 1");
                 Assert.DoesNotContain("  [0]", g.Do("type SearchText Henk"));
                 g.Do("select tabhost 0");
@@ -129,7 +122,7 @@ namespace Vangsten.Tests
                 Assert.DoesNotContain("  [0]", g.Do("button Ja"));
                 g.Do("back");
                 g.Do("wait");
-                Link(g, "app://buddies");
+                g.Link("app://buddies");
                 g.Do("select tabhost 1");
                 Assert.Contains("[0] Henk Houting", g.Do("type SearchText Henk"));
             }

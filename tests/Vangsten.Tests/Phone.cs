@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Vangsten.Device;
 using Vangsten.Server;
 using VangstenApp.Domain.Urls;
@@ -43,6 +45,15 @@ namespace Vangsten.Tests
             Do("tap loginbutton");
             Assert.StartsWith("== Vangsten", Screen);
             if (Screen.Contains("dialog \"Push notificaties\"")) Do("button Nee");
+        }
+
+        // follows the page's link with this text or this target, as a tap does
+        public string Link(string textOrTarget)
+        {
+            var m = Regex.Matches(Screen, @"^\s*link \[(\d+)\] (.*) -> (.*?)\r?$", RegexOptions.Multiline)
+                .FirstOrDefault(q => q.Groups[2].Value == textOrTarget || q.Groups[3].Value == textOrTarget);
+            Assert.True(m != null, $"no link {textOrTarget} in\n{Screen}");
+            return Do("link " + m.Groups[1].Value);
         }
 
         public void Dispose()

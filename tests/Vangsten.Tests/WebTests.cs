@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml.Linq;
 using Vangsten.Server;
@@ -24,15 +23,6 @@ namespace Vangsten.Tests
             return id;
         }
 
-        // follows the page's link with this text or this target, as a tap does
-        static string Link(Phone phone, string textOrTarget)
-        {
-            var m = Regex.Matches(phone.Screen, @"^\s*link \[(\d+)\] (.*) -> (.*?)\r?$", RegexOptions.Multiline)
-                .FirstOrDefault(q => q.Groups[2].Value == textOrTarget || q.Groups[3].Value == textOrTarget);
-            Assert.True(m != null, $"no link {textOrTarget} in\n{phone.Screen}");
-            return phone.Do("link " + m.Groups[1].Value);
-        }
-
         static User Account(string email)
         {
             lock (ServerHost.State) return ServerHost.State.UserByEmail(email);
@@ -45,24 +35,24 @@ namespace Vangsten.Tests
             var catchId = PostCatch(jan, "snoek", 93);
             using (var phone = new Phone())
             {
-                Assert.StartsWith("== Login", Link(phone, $"app://details#{catchId}"));
+                Assert.StartsWith("== Login", phone.Link($"app://details#{catchId}"));
                 phone.Do("back");
                 phone.LogIn(jan);
 
-                Assert.Contains("Jan Vis 1 vangst", Link(phone, "Mijn profiel"));
+                Assert.Contains("Jan Vis 1 vangst", phone.Link("Mijn profiel"));
                 Assert.StartsWith("== Webpage", phone.Screen);
-                Assert.Contains("Gevangen door Jan Vis", Link(phone, "snoek 93 cm"));
+                Assert.Contains("Gevangen door Jan Vis", phone.Link("snoek 93 cm"));
                 Assert.StartsWith("== Details", phone.Screen);
                 phone.Do("back");
                 phone.Do("back");
 
-                Assert.Contains("texttitle TextView \"In deze versie\"", Link(phone, "Nieuw in deze versie"));
+                Assert.Contains("texttitle TextView \"In deze versie\"", phone.Link("Nieuw in deze versie"));
                 Assert.Contains("Hallo Jan", phone.Screen);
                 Assert.StartsWith("== Vangsten", phone.Do("tap textclose"));
 
-                Assert.Contains(jan, Link(phone, "Account"));
+                Assert.Contains(jan, phone.Link("Account"));
                 phone.Do("back");
-                Assert.Contains("Ontvangen Geen berichten.", Link(phone, "Berichten"));
+                Assert.Contains("Ontvangen Geen berichten.", phone.Link("Berichten"));
             }
         }
 
@@ -71,7 +61,7 @@ namespace Vangsten.Tests
         {
             using (var phone = new Phone())
             {
-                var news = Link(phone, "Nieuws");
+                var news = phone.Link("Nieuws");
                 Assert.StartsWith("== NewsListView", news);
                 Assert.Contains("Wintershads in de aanbieding (bold)", news);
                 Assert.Contains("Nieuwe vispas voor 2027 (bold)", news);
@@ -99,27 +89,27 @@ namespace Vangsten.Tests
             using (var phone = new Phone())
             {
                 phone.LogIn(piet);
-                Link(phone, $"app://details#{catchId}");
-                Link(phone, "Vind ik mooi");
-                Assert.Contains("Piet Snoek : Mooie vangst!", Link(phone, "Mooie vangst!"));
+                phone.Link($"app://details#{catchId}");
+                phone.Link("Vind ik mooi");
+                Assert.Contains("Piet Snoek : Mooie vangst!", phone.Link("Mooie vangst!"));
             }
             string janData;
             using (var phone = new Phone())
             {
                 janData = phone.Device.DataDir;
                 phone.LogIn(jan);
-                var list = Link(phone, "Notificaties");
+                var list = phone.Link("Notificaties");
                 Assert.Contains("[0] Piet Snoek reageerde op je snoek: Mooie vangst! (bold)", list);
                 Assert.Contains("[1] Piet Snoek vindt je snoek mooi (bold)", list);
 
                 Assert.Contains("Gevangen door Jan Vis", phone.Do("item ListView 1"));
-                Link(phone, "Vind ik mooi"); // his own catch: no notification for himself
+                phone.Link("Vind ik mooi"); // his own catch: no notification for himself
                 phone.Do("back");
                 Assert.Contains("[1] Piet Snoek vindt je snoek mooi | ", phone.Screen);
                 Assert.Contains("Mooie vangst! (bold)", phone.Screen);
                 Assert.DoesNotContain("(bold)", phone.Do("tap btncheckall"));
                 phone.Do("back");
-                Assert.DoesNotContain("[2]", Link(phone, "Notificaties"));
+                Assert.DoesNotContain("[2]", phone.Link("Notificaties"));
             }
         }
 
@@ -142,11 +132,11 @@ namespace Vangsten.Tests
             {
                 Assert.Contains("dialog \"Geen verbinding gevonden\"", phone.Screen);
                 Assert.Contains("Je werkt offline", phone.Do("button Ok"));
-                Link(phone, "Online gaan");
+                phone.Link("Online gaan");
                 phone.Do("button Ja"); // still no connection: offline again
                 Assert.Contains("Je werkt offline", phone.Do("button Ok"));
 
-                Link(phone, "Nieuwe vangst");
+                phone.Link("Nieuwe vangst");
                 foreach (var command in new[] { "tap fishButton", "select tabhost 1", "type SearchText snoek", "item ListView 0", "type lengthText 72",
                     "tap baitButton", "select tabhost 2", "type SearchText kopyto", "item ListView 0", "tap saveButton", "tap watertypeButton", "item ListView 1",
                     "tap saveButton", "tap saveButton", "net on", "wait 5", "tap btnSettings" })
@@ -154,7 +144,7 @@ namespace Vangsten.Tests
                 Assert.Contains("tvSubtitle TextView \"1 vangst klaar om te verzenden\"", phone.Do("back"));
                 Assert.Contains("Je werkt offline", phone.Screen);
 
-                Link(phone, "Online gaan");
+                phone.Link("Online gaan");
                 Assert.Contains("scope=mooiste", phone.Do("button Ja"));
                 lock (ServerHost.State)
                     Assert.Single(ServerHost.State.Catches, c => c.UserId == Account(jan).Id && c["Fish"].ToLower() == "snoek" && c["Length"] == "72");
@@ -192,7 +182,7 @@ namespace Vangsten.Tests
             using (var phone = new Phone())
             {
                 phone.LogIn(jan);
-                Link(phone, "Nieuws");
+                phone.Link("Nieuws");
                 phone.Do("back");
                 lock (ServerHost.State)
                 {
