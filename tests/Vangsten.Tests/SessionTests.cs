@@ -65,6 +65,22 @@ namespace Vangsten.Tests
         }
 
         [Fact]
+        public async Task SessionStartedYesterdayIsActiveUntilItsEndToday()
+        {
+            var email = Phone.NewAccount("Joop", "Karper");
+            var sql = new AndroidSqlWrapperProvider();
+            var env = new TestEnvironment();
+            await new ProfileManager(env).SaveAccount(email, xBrainLab.Security.Cryptography.MD5.GetHashString(ServerHost.IssuedPassword(email)));
+            await new SessionManager(sql, env).SaveRemoteAsync(new SessionModel { UserId = env.UserId, Date = DateTime.Today.AddDays(-1), DateEnd = DateTime.Today,
+                TimeStart = "20:00", TimeEnd = "23:59", Rods = 2, Species = "Karper", Status = "start", Active = 1 });
+            using (var phone = new Phone())
+            {
+                phone.LogIn(email);
+                Assert.Contains("Sessie actief: op karper met 2 hengels", phone.Do("tap btnSessie"));
+            }
+        }
+
+        [Fact]
         public void NewSessionWithoutSpeciesOrTimeOrWithAPastEndIsRefused()
         {
             using (var phone = new Phone())

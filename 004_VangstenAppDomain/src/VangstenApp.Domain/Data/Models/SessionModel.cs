@@ -32,7 +32,7 @@ namespace VangstenApp.Domain.Data.Models
             var today = DateTime.Now.Date;
             if (DateEnd.HasValue && DateEnd.Value > today)
                 return true;
-            return (Date == today) && TimeSpan.Parse(TimeEnd ?? "00:00") > thisTime;
+            return (Date == today || DateEnd == today) && TimeSpan.Parse(TimeEnd ?? "00:00") > thisTime;
         }
 
 
