@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Vangsten.Data;
+using VangstenApp.Domain.Data;
+using VangstenApp.Domain.Managers;
 using VangstenApp.Domain.UI.Models;
 using VangstenApp.Domain.Urls;
 using Xunit;
@@ -126,6 +130,17 @@ namespace Vangsten.Tests
                 phone.Do("type catchDepthText 80");
                 Assert.StartsWith("== Vangsten", phone.Do("tap saveButton"));
             }
+        }
+
+        // a new bait on the catch screen's bait list takes the category of its type from the synced bait types
+        [Fact]
+        public async Task NewBaitGetsTheCategoryOfItsType()
+        {
+            var sql = new AndroidSqlWrapperProvider();
+            var env = new TestEnvironment();
+            var sync = new SyncManager(sql, env);
+            await sync.SyncLists(new ModelSyncerBase[] { sync.GetTextvaluesSyncer() }, true, s => { });
+            Assert.Equal("kunstaas", new BaitManager(sql, env).GetCategoryFromType("Lepel"));
         }
 
         [Fact]

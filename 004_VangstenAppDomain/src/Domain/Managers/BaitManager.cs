@@ -92,7 +92,7 @@ namespace VangstenApp.Domain.Managers
         public string GetCategoryFromType(string type)
         {
             var types = new TextValuesManager<TextValueModel>(_wrapper, _environment, "baittype");
-            return types.GetAll().Where(q => q.Value.Split('#')[1] == type).Select(q => q.Value).FirstOrDefault();
+            return types.GetAll().Where(q => q.Value.Split('#')[1] == type).Select(q => q.Value.Split('#')[0]).FirstOrDefault();
         }
 
         private IEnumerable<BaitModel> BaitTypeModels()
