@@ -51,7 +51,7 @@ namespace VangstenApp.Domain.Managers
         {
             try
             {
-                return _provider.GetAll().Where(q => q.Brand.ToLower() == brand.ToLower());
+                return _provider.GetAll().Where(q => q.Brand.ToLower() == brand.ToLower()).ToList();
             }
             catch { }
             return Enumerable.Empty<BaitModel>();

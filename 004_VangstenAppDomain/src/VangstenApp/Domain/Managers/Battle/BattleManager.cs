@@ -51,7 +51,7 @@ namespace VangstenApp.Domain.Managers
 
             try
             {
-                return GetAllNotCanceled().Where(q => q.OpponentName.ToLower().Contains(text.ToLower()) || q.ChallengerName.ToLower().Contains(text.ToLower()));
+                return GetAllNotCanceled().Where(q => q.OpponentName.ToLower().Contains(text.ToLower()) || q.ChallengerName.ToLower().Contains(text.ToLower())).ToList();
             }
             catch { }
 

@@ -46,7 +46,7 @@ namespace VangstenApp.Domain.Managers
 
             try
             {
-                return GetAll(category).Where(q => q.Title.ToLower().Contains(search.ToLower()) || q.Intro.ToLower().Contains(search.ToLower()));
+                return GetAll(category).Where(q => q.Title.ToLower().Contains(search.ToLower()) || q.Intro.ToLower().Contains(search.ToLower())).ToList();
             }
             catch { }
 
