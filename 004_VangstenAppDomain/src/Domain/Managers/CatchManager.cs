@@ -31,6 +31,12 @@ namespace VangstenApp.Domain.Managers
             _sqlWrapper = wrapper;
         }
 
+        public override void Dispose()
+        {
+            base.Dispose();
+            ((IDisposable)_provider).Dispose();
+        }
+
         public CatchModel LastCatch()
         {
             try
@@ -224,11 +230,11 @@ namespace VangstenApp.Domain.Managers
 
                 using (BinaryReader br = new BinaryReader(imageStrm))
                 {
-                    var httpClient = new HttpClient { Timeout = new TimeSpan(0, 3, 0), };
-                    HttpResponseMessage hrm = await httpClient.PostAsync(Urls.Urls.SpecRec() + "?" + AuthQuerystring, new ByteArrayContent(br.ReadBytes((int)imageStrm.Length)));
+                    using var httpClient = new HttpClient { Timeout = new TimeSpan(0, 3, 0), };
+                    using HttpResponseMessage hrm = await httpClient.PostAsync(Urls.Urls.SpecRec() + "?" + AuthQuerystring, new ByteArrayContent(br.ReadBytes((int)imageStrm.Length)));
 
                     string json = await hrm.Content.ReadAsStringAsync();
-                    if (!string.IsNullOrWhiteSpace(json))
+                    if (hrm.IsSuccessStatusCode && !string.IsNullOrWhiteSpace(json))
                     {
                         return JsonConvert.DeserializeObject<SpecRecResult>(json);
                     }

@@ -71,7 +71,8 @@ namespace VangstenApp.Domain.Managers
         {
             try
             {
-                return new DataProvider<CatchModel>(_wrapper.GetWrapper(EnvironmentProvider, "mycatches.db")).GetAll()
+                using (var provider = new DataProvider<CatchModel>(_wrapper.GetWrapper(EnvironmentProvider, "mycatches.db")))
+                return provider.GetAll()
                     .Where(q => q.UserId == EnvironmentProvider.UserId)
                     .OrderByDescending(q => q.Date)
                     .ThenByDescending(q => q.Id)
