@@ -25,7 +25,7 @@ namespace VangstenApp.Domain.Data.Models
 			get
 			{
 				return HoursRemaining == 0 ?
-					string.Format("{0} minuten", MinutesRemaining) :
+					string.Format("{0} {1}", MinutesRemaining, MinutesRemaining == 1 ? "minuut" : "minuten") :
 					string.Format("{0} uur en {1} {2}", HoursRemaining, MinutesRemaining, MinutesRemaining == 1 ? "minuut" : "minuten");
 			}
 		}
