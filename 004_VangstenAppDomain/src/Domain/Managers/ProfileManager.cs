@@ -141,6 +141,10 @@ namespace VangstenApp.Domain.Managers
                         }
                     }
                 }
+                else
+                {
+                    EnvironmentProvider.SaveUserValueInt(UserId + "_profile_haspic", 0);
+                }
             }
         }
         public void Logoff()

@@ -75,7 +75,7 @@ namespace VangstenApp.Domain.UI.Controllers
             }
             if (result)
             {
-                _manager.UpdateProfileInfo();
+                await _manager.UpdateProfileInfo();
                 _interface.HideProgressDialog();
                 _interface.Finish();
             }
