@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Threading.Tasks;
 using Global.Data;
 using Vangsten.Data;
 using VangstenApp.Domain.Data;
@@ -37,7 +38,7 @@ namespace Vangsten.Tests
         }
 
         [Fact]
-        public void SyncUpdatesChangedItemAndRemovesInactiveOne()
+        public async Task SyncUpdatesChangedItemAndRemovesInactiveOne()
         {
             using (var provider = new DataProvider<FishModel>(_sql.GetWrapper(_environment, "fish.db")))
             {
@@ -48,6 +49,13 @@ namespace Vangsten.Tests
                 var fish = provider.GetAll().Single();
                 Assert.Equal(1, fish.RemoteId);
                 Assert.Equal("esox lucius", fish.Species, ignoreCase: true);
+
+                // items without whitespace between them; then a page that breaks off keeps nothing, and a sync without an answer is not stamped
+                Assert.Equal(2, syncer.ProcessList("<Resultset><F Id=\"3\" Name=\"voorn\"/><F Id=\"4\" Name=\"brasem\"/></Resultset>"));
+                Assert.Equal(0, syncer.ProcessList("<Resultset>\n<F Id=\"5\" Name=\"winde\"/>\n<F Id=\"6\" Na"));
+                Assert.Equal(new[] { 1, 3, 4 }, provider.GetAll().Select(q => q.RemoteId).OrderBy(q => q));
+                await syncer.UpdateList(true, s => { });
+                Assert.True(syncer.NeverUpdated);
             }
         }
 

@@ -50,7 +50,8 @@ namespace VangstenApp.Domain.Data
 					using (XmlReader reader = xr.ReadSubtree())
 					{
 						reader.Skip ();
-						while (reader.Read())
+						reader.Read ();
+						while (!reader.EOF)
 						{
 							if (reader.NodeType == XmlNodeType.Element)
 							{
@@ -127,6 +128,8 @@ namespace VangstenApp.Domain.Data
 									batchCounter = 0;
 								}
 							}
+							else
+								reader.Read ();
 						}
 					}
 				}
@@ -140,7 +143,10 @@ namespace VangstenApp.Domain.Data
 				em.LogExceptionAsync (e, "ProcessList CompleteTrans " + name);
 				EnvironmentProvider.Debug ("ProcessList CompleteTrans {0} exception: {1}", name, e.ToString ());
 				//// this will be an external exception (probably xml parse)
-				//// log it, but continue..
+				//// log it, drop the open batch and leave the list not completed, so it is fetched again
+				_listProvider.CancelTrans ();
+				this.IsCompleted = false;
+				return 0;
 			}
 
 			EnvironmentProvider.Debug ("Processed {0} for {1} ", count, name);

@@ -57,7 +57,8 @@ namespace VangstenApp.Domain.Data
 				index++;
 			}						
 
-			this.SaveStamp ();
+			if (this.IsCompleted)
+				this.SaveStamp ();
 			
 		}
 
