@@ -48,7 +48,7 @@ namespace Vangsten.Tests
             public string FirstName { get; set; }
             public string LastName { get; set; }
             public string Password { get; set; }
-            public bool SignedUp, LoggedIn;
+            public bool SignedUp, LoggedIn, UploadFails;
             public void SignupOK() => SignedUp = true;
             public void LoginOK() => LoggedIn = true;
             public void ShowToastDialog(string text) { }
@@ -62,6 +62,7 @@ namespace Vangsten.Tests
             // the app's PictureUploader posts the photo's bytes to the upload url and hands back the answer
             public async Task<string> ProcessAsync(string localUri, string url, int maxWidth)
             {
+                if (UploadFails) return "ERROR";
                 using (var client = new HttpClient())
                 using (var response = await client.PostAsync(url, new ByteArrayContent(File.ReadAllBytes(localUri))))
                     return await response.Content.ReadAsStringAsync();
@@ -99,6 +100,12 @@ namespace Vangsten.Tests
                 Fish = "Snoek", Species = "Roofvis", Length = 85, Count = 1, WaterType = "Plas", Date = DateTime.Today, Time = "07:30", Type = 1,
                 BaitString = "Original Floater$Rapala$Perch$11$F11$Plug$", Comments = "Mooie vis; 100% + blij", Picture = photo + ";;;;"
             }, true);
+            // the photo upload fails (a bad connection): the catch keeps its photo and is posted again the next time
+            screen.UploadFails = true;
+            await new DataPoster(phone, _sql, screen, screen).DoWork();
+            Assert.Equal("update", catches.LastCatch().Status);
+            Assert.Equal(photo + ";;;;", catches.LastCatch().Picture);
+            screen.UploadFails = false;
             await new DataPoster(phone, _sql, screen, screen).DoWork();
 
             var posted = catches.LastCatch();

@@ -168,7 +168,7 @@ namespace VangstenApp.Domain.UI.Workers
                         var picsCount = picsToUpdate.Count();
                         foreach (var picture in picsToUpdate.OrderBy(q => q.Index))
                         {
-                            _statusUpdater.SetText(string.Format("Foto's bijwerken... ({0}/{1})", picture.Index, picsCount));
+                            _statusUpdater.SetText(string.Format("Foto's bijwerken... ({0}/{1})", picsToUpdate.IndexOf(picture) + 1, picsCount));
 
                             var requester = new Urls.Requester();
 
@@ -177,8 +177,8 @@ namespace VangstenApp.Domain.UI.Workers
                                 if (await requester.PostResultAsync(Urls.Urls.Clearphoto(id, picture.Index) + "&" + mngr.AuthQuerystring, string.Empty) == "OK")
                                 {
                                     picture.Value = "";
-                                    continue;
                                 }
+                                continue;
                             }
                             var msg = await _uploader.ProcessAsync(picture.Value, Urls.Urls.Uploadphoto(id, picture.Index, update.PictureIsPrivate) + "&" + mngr.AuthQuerystring, maxPicWidth);
                             if (msg != "OK") //mogelijk timeout, trying again
@@ -197,13 +197,12 @@ namespace VangstenApp.Domain.UI.Workers
                             }
                             else
                             {
-                                picture.Value = "";
                                 _statusUpdater.SetText("Kan foto niet uploaden.",true);
                                 skipComplete = true;
                             }
                         }
                         update.Picture = allPictures.ToString();
-                        mngr.SaveLocal(update, false);
+                        mngr.SaveLocal(update, allPictures.GetPicturesToUpdateLocal().Any());
                     }
                 }
             }

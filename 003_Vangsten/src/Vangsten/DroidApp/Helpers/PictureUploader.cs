@@ -30,6 +30,17 @@ namespace Vangsten.Helpers
 
                 _picture?.Dispose();
 
+                // picture from camera, but we cannot determine real picture size
+                try
+                {
+                    if (result == "OK" && localUri.Contains("tmpimg-"))
+                    {
+                        // so delete the saved pic, once uploaded, to retain storage
+                        _environment.DeleteFile(localUri);
+                    }
+                }
+                catch { }
+
                 return result;
             }
             catch (Java.Lang.Exception ex)
@@ -43,17 +54,6 @@ namespace Vangsten.Helpers
         private void Load(string localUri, int maxWidth)
         {
             setBitmap(BitmapFactory.DecodeFile(localUri));
-
-            // picture from camera, but we cannot determine real picture size
-            try
-            {
-                if (_picture != null && localUri.Contains("tmpimg-"))
-                {
-                    // so delete the saved pic to retain storage
-                    _environment.DeleteFile(localUri);
-                }
-            }
-            catch { }
         }
 
         private void setBitmap(Bitmap bmp)
