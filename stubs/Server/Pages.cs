@@ -259,12 +259,11 @@ namespace Vangsten.Server
                 + "\n<h2>Verstuurd</h2>\n" + (sentList.Count == 0 ? "<p>Geen berichten.</p>" : "<ul>\n" + string.Join("\n", sentList) + "\n</ul>"));
         }
 
-        // a browser form: its fields are URL-encoded
+        // a browser form field (URL-decoded with the body)
         static string Field(Req r, string name)
         {
             string v;
-            if (!r.F.TryGetValue(name, out v)) return "";
-            try { return Uri.UnescapeDataString(v.Replace('+', ' ')).Trim(); } catch { return v.Trim(); }
+            return r.F.TryGetValue(name, out v) ? v.Trim() : "";
         }
 
         public IResult Write(Req r)

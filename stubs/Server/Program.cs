@@ -180,7 +180,7 @@ namespace Vangsten.Server
             r.Body = ms.ToArray();
             r.Q = Parse((ctx.Request.QueryString.Value ?? "").TrimStart('?'), true);
             if (r.Q0 != null) r.Q["id"] = r.Q0;
-            r.F = Parse(Encoding.UTF8.GetString(r.Body), false);
+            r.F = Parse(Encoding.UTF8.GetString(r.Body), true);
             lock (store)
             {
                 r.User = store.UserByKey(r.Get("key"));
@@ -190,7 +190,7 @@ namespace Vangsten.Server
 
         string Q0;
 
-        /// <summary>k=v&amp; pairs as the app sends them (not URL-encoded): split on '&amp;', then on the first '='.</summary>
+        /// <summary>k=v&amp; pairs: split on '&amp;', then on the first '='; values URL-decoded as ASP.NET does ('+' is a space).</summary>
         public static Dictionary<string, string> Parse(string s, bool unescape)
         {
             var d = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -202,7 +202,7 @@ namespace Vangsten.Server
                 var v = i < 0 ? "" : pair.Substring(i + 1);
                 if (unescape)
                 {
-                    try { v = Uri.UnescapeDataString(v); } catch { }
+                    try { v = Uri.UnescapeDataString(v.Replace('+', ' ')); } catch { }
                 }
                 if (!d.ContainsKey(k)) d[k] = v;
             }

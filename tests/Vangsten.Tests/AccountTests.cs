@@ -119,6 +119,7 @@ namespace Vangsten.Tests
                 Assert.Contains("toast: Selecteer je provincie", phone.Do("tap saveButton"));
                 phone.Do("select editState 4");
                 phone.Do("type editCity Lemmer");
+                phone.Do("type editBio Snoek & baars");
                 phone.Do("tap profilePicBtn");
                 phone.Do($"pick {picture}");
                 Assert.StartsWith("== Preferences", phone.Do("tap saveButton"));
@@ -133,6 +134,7 @@ namespace Vangsten.Tests
                 var editor = phone.Do("tap account_user_profile");
                 Assert.Contains("editState Spinner [4] Gelderland", editor);
                 Assert.Contains("editCity EditText \"Lemmer\"", editor);
+                Assert.Contains("editBio EditText \"Snoek & baars\"", editor);
             }
         }
     }

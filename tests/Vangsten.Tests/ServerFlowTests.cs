@@ -82,7 +82,7 @@ namespace Vangsten.Tests
         [Fact]
         public async Task SignedUpUserPostsCatchAndGetsItBackInSync()
         {
-            var screen = new Screen { Email = $"visser{Guid.NewGuid():N}@vangsten.example", FirstName = "Jan", LastName = "de Vries" };
+            var screen = new Screen { Email = $"visser+{Guid.NewGuid():N}@vangsten.example", FirstName = "Jan", LastName = "de Vries & Zn" };
             await new SignUpController(screen, _sql, new TestEnvironment()).TrySignup();
             Assert.True(screen.SignedUp);
             screen.Password = ServerHost.IssuedPassword(screen.Email);
@@ -90,6 +90,7 @@ namespace Vangsten.Tests
             var phone = await LogIn(screen);
             Assert.True(phone.UserId > 0);
             Assert.Equal("Jan", new ProfileManager(phone).UserFirstName);
+            Assert.Equal("de Vries & Zn", new ProfileManager(phone).UserLastName);
 
             var photo = Path.Combine(phone.Folder, "snoek.png");
             var png = new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 1, 2, 3 };

@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using Global.Data.Xml;
 using VangstenApp.Domain.Api;
@@ -169,7 +170,7 @@ namespace VangstenApp.Domain.Managers
         private async Task<bool> Authenticate()
         {
             var requestor = new Requester(EnvironmentProvider);
-            var url = Urls.Urls.Authenticate() + string.Format("?token={0}&username={1}&md5password={2}", AppAuthToken, UserName, UserPass);
+            var url = Urls.Urls.Authenticate() + string.Format("?token={0}&username={1}&md5password={2}", AppAuthToken, Uri.EscapeDataString(UserName), UserPass);
             var s = await requestor.GetResultAsync(url, 15000);
             return !string.IsNullOrEmpty(s) && await Authenticated(s);
         }

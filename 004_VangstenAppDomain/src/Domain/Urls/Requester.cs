@@ -136,7 +136,7 @@ namespace VangstenApp.Domain.Urls
                 if (_queryParameters!=null)
                     foreach (var key in _queryParameters.Keys)
                     {
-                        sb.AppendFormat("{0}={1}&", key, _queryParameters[key]);
+                        sb.AppendFormat("{0}={1}&", key, Uri.EscapeDataString(_queryParameters[key] ?? string.Empty));
                     }
 
                 return sb.ToString();

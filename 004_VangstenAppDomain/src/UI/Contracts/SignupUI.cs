@@ -1,3 +1,4 @@
+using System;
 using VangstenApp.Domain.Contracts;
 using VangstenApp.Domain.UI.Contracts;
 using Global.Data.Contracts;
@@ -33,7 +34,7 @@ namespace VangstenApp.Domain.UI.Controllers
                 _interface.ShowProgressDialog("", "Inschrijving verwerken...");
 
                 var webResult = new Requester();
-                string result = await webResult.PostResultAsync(Urls.Urls.Signup, $"email={email}&voornaam={firstName}&achternaam={lastName}");
+                string result = await webResult.PostResultAsync(Urls.Urls.Signup, $"email={Uri.EscapeDataString(email)}&voornaam={Uri.EscapeDataString(firstName)}&achternaam={Uri.EscapeDataString(lastName)}");
                 _interface.HideProgressDialog();
 
                 if (!string.IsNullOrWhiteSpace(result) && result.ToUpper() == "OK")

@@ -1,3 +1,4 @@
+using System;
 using VangstenApp.Domain.Contracts;
 using VangstenApp.Domain.UI.Contracts;
 using Global.Data.Contracts;
@@ -35,7 +36,7 @@ namespace VangstenApp.Domain.UI.Controllers
             string md5Pw = MD5.GetHashString(pw);
 
             var webResult = new Requester(_environment);
-            string result = await webResult.PostResultAsync(Urls.Urls.Loginurl, $"email={email}&md5pw={md5Pw}");
+            string result = await webResult.PostResultAsync(Urls.Urls.Loginurl, $"email={Uri.EscapeDataString(email)}&md5pw={md5Pw}");
             if (!string.IsNullOrWhiteSpace(result) && result.ToUpper() == "OK")
             {
                 var manager = new ProfileManager(_environment);

@@ -19,7 +19,7 @@ namespace VangstenApp.Domain.Managers
 
                 var requester = new Requester(EnvironmentProvider);
                 var url = Urls.Urls.LogException();
-                var queryString = string.Format("username={0}&trace={1}&exception={2}&information={3}&device={4}", manager.UserName, ex.StackTrace, ex, information, EnvironmentProvider.AppPlatform);
+                var queryString = string.Format("username={0}&trace={1}&exception={2}&information={3}&device={4}", Uri.EscapeDataString(manager.UserName), Uri.EscapeDataString(ex.StackTrace ?? string.Empty), Uri.EscapeDataString(ex.ToString()), Uri.EscapeDataString(information ?? string.Empty), EnvironmentProvider.AppPlatform);
                 await requester.PostResultAsync(url, queryString);
             }
             catch { }
