@@ -29,7 +29,7 @@ namespace VangstenApp.Domain.Threading
                 var cached = _environment.GetFileStreamMaxAge(path, 24);
                 if (cached != null) return cached;
 
-                using (var stream = await new Requester(_environment).GetStreamResultAsync(url, _timeoutMs, "POST"))
+                using (var stream = await new Requester(_environment).GetStreamResultAsync(url, _timeoutMs, "GET"))
                 {
                     if (stream == null) return null;
                     var memory = new MemoryStream();

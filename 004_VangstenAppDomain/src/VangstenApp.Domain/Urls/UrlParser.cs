@@ -33,7 +33,8 @@ namespace VangstenApp.Domain.Urls
                 if (!_devmode)
                     return _url;
 
-                return _url.ToLower().Replace("app.", "dev.").Replace("www.", "dev.");
+                var hostIndex = _url.ToLower().IndexOf(HostPart);
+                return _url.Substring(0, hostIndex) + HostPart.Replace("app.", "dev.").Replace("www.", "dev.") + _url.Substring(hostIndex + HostPart.Length);
             }
         }
 
