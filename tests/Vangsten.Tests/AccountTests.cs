@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Vangsten.Server;
 using Xunit;
 
@@ -95,6 +96,13 @@ namespace Vangsten.Tests
                 phone.Do("tap btnSettings");
                 Assert.Contains($"account_user \"{email}\"", phone.Screen);
                 Assert.Contains("appsettings_pushenabled [x]", phone.Screen);
+                phone.Do("tap appsettings_pushenabled");
+                phone.Do("tap appsettings_pushenabled");
+                Assert.Contains("appsettings_pushenabled [ ]", phone.Do("tap appsettings_pushenabled"));
+                phone.Do("back"); // the main screen sends the logged events
+                lock (ServerHost.State)
+                    Assert.Equal(3, ServerHost.State.LogEvents.Count(q => q["UserId"] == ServerHost.State.UserByEmail(email).Id.ToString() && q["EventType"].StartsWith("PushPreferences")));
+                phone.Do("tap btnSettings");
 
                 phone.Do("tap account_user_logoff");
                 Assert.StartsWith("== Vangsten", phone.Screen);

@@ -20,6 +20,7 @@ namespace Vangsten
 		ContextHelper _contextHelper;
 		EnvironmentProvider _environment;
 		AppSettings _appSettings;
+		bool _pushClickSet;
 
 		protected override void OnCreate(Android.OS.Bundle bundle)
 		{
@@ -52,6 +53,7 @@ namespace Vangsten
 		{
 			var check = (CheckBoxPreference)FindPreference(SettingNames.AppsettingsPushEnabled);
 			
+			if (!_pushClickSet)
 			check.PreferenceClick += (sender, args) =>
 			{
 				SavePushSetting(check.Checked);
@@ -59,6 +61,7 @@ namespace Vangsten
 				// We hebben de activity denk ik al beneden, maar voor de zekerheid verversen we toch maar.
 				SetPushSection();
 			};
+			_pushClickSet = true;
 
 			var group = (PreferenceGroup)FindPreference("push_group");
 
