@@ -110,6 +110,8 @@ namespace Vangsten.Tests
             using (var phone = FirstCatchScreen())
             {
                 Assert.Contains("toast: Selecteer een vissoort", phone.Do("tap saveButton"));
+                phone.Do("type countText");
+                Assert.Contains("countText EditText \"1\"", phone.Do("tap countDownButton"));
                 Choose(phone, "fishButton", 1, "zeelt");
                 Assert.Contains("toast: Vul de lengte of het gewicht in", phone.Do("tap saveButton"));
                 phone.Do("type weightText 900");

@@ -973,7 +973,7 @@ namespace Vangsten
             var value = 0;
             int.TryParse(_countText.Text, out value);
             value += count;
-            if (value == 0)
+            if (value < 1)
                 value = 1;
             _countText.Text = value.ToString();
         }
