@@ -768,6 +768,7 @@ namespace Vangsten
                             Timer1.Stop();
                             _specrecStatus.Animate().Alpha(1.0f).SetDuration(1).Start();
                             Timer1.Dispose();
+                            return;
                         }
                         var curFade = _specrecStatus.Alpha;
                         _specrecStatus.Animate().Alpha(curFade == 1.0f ? minFade : 1.0f).SetDuration(400).Start();
@@ -1095,11 +1096,12 @@ namespace Vangsten
             {
                 var prevParent = parent;
                 parent = parent.Parent as ViewGroup;
-                nextControl = parent.GetChildAt(parent.IndexOfChild(prevParent) + 1);
+                nextControl = parent.GetChildAt(i = parent.IndexOfChild(prevParent) + 1);
                 if (nextControl is ViewGroup)
                 {
                     parent = nextControl as ViewGroup;
                     nextControl = parent.GetChildAt(0);
+                    i = 0;
                 }
             }
             while (nextControl != null && (nextControl.GetType() != typeof(EditText) && nextControl.GetType() != typeof(Button)))
@@ -1110,6 +1112,7 @@ namespace Vangsten
                 {
                     parent = nextControl as ViewGroup;
                     nextControl = parent.GetChildAt(0);
+                    i = 0;
                 }
             }
 
