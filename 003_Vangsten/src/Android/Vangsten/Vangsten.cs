@@ -478,7 +478,7 @@ namespace Vangsten
         {
             if (App.Environment.IsOffline)
             {
-                LoadOfflinePage();
+                IsOffline = true;
                 return;
             }
 
