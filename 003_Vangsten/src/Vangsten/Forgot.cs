@@ -52,7 +52,7 @@ namespace Vangsten
 					{
 						try
 						{
-							var url = _activityHelper.PointUrl(string.Format(Urls.Reset, email), false);
+							var url = _activityHelper.PointUrl(string.Format(Urls.Reset, Uri.EscapeDataString(email)), false);
 
 							var requester = new VangstenApp.Domain.Urls.Requester();
 							var result = await requester.GetResultAsync(url, 3000);

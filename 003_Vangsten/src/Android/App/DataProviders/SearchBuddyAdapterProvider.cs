@@ -47,7 +47,7 @@ namespace Vangsten.Adapters
             if (string.IsNullOrWhiteSpace(search) || search.Length < 3)
                 return GetList();
 
-            var url = string.Format(_url, search);
+            var url = string.Format(_url, Uri.EscapeDataString(search));
             var task = Task.Run(async () => await _manager.SearchAsync(search, url, _timeout));
             var items = task.Result;
 
@@ -56,7 +56,7 @@ namespace Vangsten.Adapters
 
         public async Task<IListAdapter> SearchAsync(string search)
         {
-            var url = string.Format(_url, search);
+            var url = string.Format(_url, Uri.EscapeDataString(search));
             var items = await _manager.SearchAsync(search, url, _timeout);
             
             return Adapter(items);

@@ -31,7 +31,7 @@ namespace Vangsten.Helpers
             if (!url.Contains("?")) url = $"{url}?1=1"; // safeguard
 
             var profile = new ProfileManager(new EnvironmentProvider(_contextHelper.Context));
-            return url + "&username=" + profile.UserName + "&md5pw=" + profile.UserPass + "&riid=" + _contextHelper.GetString("riid", "0");
+            return url + "&username=" + Uri.EscapeDataString(profile.UserName) + "&md5pw=" + Uri.EscapeDataString(profile.UserPass) + "&riid=" + Uri.EscapeDataString(_contextHelper.GetString("riid", "0"));
         }
 
         public byte[] GetPostCredentials()
