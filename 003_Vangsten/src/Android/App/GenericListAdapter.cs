@@ -101,6 +101,7 @@ namespace Vangsten.Adapters
             if (_getItemUrl != null)
             {
                 holder.Image.Visibility = ViewStates.Visible;
+                holder.Image.SetImageBitmap(null);
                 var getImageTask = GetImage(position, holder);
             }
 

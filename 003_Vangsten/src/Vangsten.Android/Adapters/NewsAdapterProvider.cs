@@ -35,7 +35,7 @@ namespace Vangsten.Adapters
 
         public IListAdapter FilterByCategory(string category)
         {
-            IEnumerable<NewsModel> query = _manager.GetAll(_category);
+            IEnumerable<NewsModel> query = _manager.GetAll(category);
 
             return Adapter(query);
         }
