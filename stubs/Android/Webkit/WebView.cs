@@ -22,6 +22,7 @@ namespace Android.Webkit
     public interface IWebResourceRequest
     {
         Android.Net.Uri Url { get; }
+        bool IsForMainFrame { get; }
     }
 
     public abstract class WebResourceError : Java.Lang.Object
@@ -172,6 +173,7 @@ namespace Android.Webkit
         {
             internal Request(string url) { Url = Android.Net.Uri.Parse(url); }
             public Android.Net.Uri Url { get; }
+            public bool IsForMainFrame => true; // the page itself: no subresources are fetched
         }
 
         sealed class ResourceError : WebResourceError

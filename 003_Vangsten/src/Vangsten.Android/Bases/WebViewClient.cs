@@ -159,8 +159,8 @@ namespace Vangsten.Bases
         public override void OnReceivedError(WebView view, IWebResourceRequest request, WebResourceError error)
         {
             ClientError errorCode = error.ErrorCode;
-            if (errorCode == ClientError.HostLookup || errorCode == ClientError.Connect || errorCode == ClientError.Timeout ||
-                errorCode == ClientError.TooManyRequests)
+            if (request.IsForMainFrame && (errorCode == ClientError.HostLookup || errorCode == ClientError.Connect || errorCode == ClientError.Timeout ||
+                errorCode == ClientError.TooManyRequests))
             {
                 string html = "<html><body>" +
                               "<p><br/><br/><br/></p>" +
