@@ -54,13 +54,13 @@ namespace Vangsten
 
 			try
 			{
-				var stream = new MemoryStream();
+				using var stream = new MemoryStream();
 				m.Compress(Bitmap.CompressFormat.Png, 100, stream);
 				var data = stream.ToArray();
 
-				var handler = new HttpClient() {Timeout = new TimeSpan(0, 3, 0)};
+				using var handler = new HttpClient() {Timeout = new TimeSpan(0, 3, 0)};
 
-				var httpres = await handler.PostAsync(url, new ByteArrayContent(data));
+				using var httpres = await handler.PostAsync(url, new ByteArrayContent(data));
 
 				response = await httpres.Content.ReadAsStringAsync();
 			}

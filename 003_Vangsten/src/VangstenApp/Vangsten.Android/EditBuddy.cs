@@ -126,6 +126,7 @@ namespace Vangsten
 
         protected override void OnDestroy()
         {
+            ReleaseBitmap();
             _environmentProvider = default(IVangstenAppEnvironmentProvider);
             _controller = default(BuddyController);
             ReleaseControls();

@@ -246,6 +246,7 @@ namespace Vangsten
             {
                 ReleaseBitmap();
                 _profilePicBtn.SetImageBitmap(b);
+                _currentBitmap = b;
             });
         }
 

@@ -42,7 +42,7 @@ namespace Vangsten.Helpers
 
         private void Load(string localUri, int maxWidth)
         {
-            setBitmap(BitmapFactory.DecodeFile(localUri));
+            setBitmap(BitmapHelper.SizedFromPath(null, localUri, maxWidth));
 
             // picture from camera, but we cannot determine real picture size
             try
