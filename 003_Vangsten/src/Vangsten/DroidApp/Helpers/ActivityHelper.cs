@@ -31,7 +31,7 @@ namespace Vangsten.Helpers
             if (!url.Contains("?")) url = $"{url}?1=1"; // safeguard
 
             var profile = new ProfileManager(new EnvironmentProvider(_contextHelper.Context));
-            return url + "&username=" + profile.UserName + "&md5pw=" + profile.UserPass + "&riid=" + _contextHelper.GetString("riid", "0");
+            return url + "&username=" + Uri.EscapeDataString(profile.UserName) + "&md5pw=" + Uri.EscapeDataString(profile.UserPass) + "&riid=" + Uri.EscapeDataString(_contextHelper.GetString("riid", "0"));
         }
 
         public byte[] GetPostCredentials()
@@ -40,7 +40,7 @@ namespace Vangsten.Helpers
             var userName = profile.UserName;
             var md5Pw = profile.UserPass;
 
-            var credentials = $"username={userName}&md5pw={md5Pw}&riid={_contextHelper.GetString("riid", "0")}&{profile.AuthQuerystring}";
+            var credentials = $"username={Uri.EscapeDataString(userName)}&md5pw={Uri.EscapeDataString(md5Pw)}&riid={Uri.EscapeDataString(_contextHelper.GetString("riid", "0"))}&{profile.AuthQuerystring}";
             return new System.Text.UTF8Encoding().GetBytes(credentials);
         }
 

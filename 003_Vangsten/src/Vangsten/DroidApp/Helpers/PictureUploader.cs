@@ -53,7 +53,7 @@ namespace Vangsten.Helpers
 
         private void Load(string localUri, int maxWidth)
         {
-            setBitmap(BitmapFactory.DecodeFile(localUri));
+            setBitmap(BitmapHelper.SizedFromPath(null, localUri, maxWidth));
         }
 
         private void setBitmap(Bitmap bmp)
