@@ -36,6 +36,23 @@ namespace Vangsten.Tests
             Assert.Equal(saved.Id, stored.Id);
         }
 
+        // another connection holds the write lock: a catch that can't be written is not reported as saved
+        [Fact]
+        public void CatchIsNotSavedWhileTheDbStaysLocked()
+        {
+            var manager = new CatchManager(_sql, _environment);
+            var saved = manager.SaveLocal(new CatchModel { Fish = "Snoek", Length = 60, Date = DateTime.Today }, true);
+            using (var provider = new DataProvider<CatchModel>(_sql.GetWrapper(_environment, "mycatches.db")))
+            using (var other = _sql.GetWrapper(_environment, "mycatches.db"))
+            {
+                other.Execute("begin immediate");
+                Assert.Null(manager.SaveLocal(new CatchModel { Fish = "Baars", Length = 30, Date = DateTime.Today }, true));
+                saved.Length = 72;
+                Assert.Null(manager.SaveLocal(saved, true));
+                Assert.ThrowsAny<Exception>(() => provider.Delete(saved));
+            }
+        }
+
         [Fact]
         public void SyncUpdatesChangedItemAndRemovesInactiveOne()
         {

@@ -132,6 +132,7 @@ namespace Global.Data
                     waitms();
                     add(item, false);
                 }
+                else throw;
             }
         }
 
@@ -153,6 +154,7 @@ namespace Global.Data
                     waitms();
                     update(item, false);
                 }                
+                else throw;
             }
         }
 
@@ -174,6 +176,7 @@ namespace Global.Data
                     waitms();
                     delete(item, false);
                 }            
+                else throw;
             }
         }
 
@@ -195,6 +198,7 @@ namespace Global.Data
                     waitms();
                     begintrans(false);
                 }
+                else throw;
             }
         }
 
@@ -216,6 +220,7 @@ namespace Global.Data
                     waitms();
                     completetrans(false);
                 }
+                else throw;
             }
         }
 
