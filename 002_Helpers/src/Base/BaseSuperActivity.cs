@@ -72,7 +72,7 @@ namespace Global.Android.Base
         public void ShowOKMessage(string title, string text, Action proceed = null)
         {
             RunOnUiThread(() =>
-                _superActivityHelper.ShowOKMessage(this, title, text, proceed)
+                _superActivityHelper?.ShowOKMessage(this, title, text, proceed)
             );
         }
 

@@ -40,6 +40,7 @@ namespace Global.Android.Helpers
             options.InJustDecodeBounds = false;
 
             ret = BitmapFactory.DecodeFileDescriptor(fd.FileDescriptor, null, options);
+            fd.Close();
 
             if (!autoCorrectRotation)
                 return ret;

@@ -160,7 +160,7 @@ namespace Global.Android.Helpers
         public void ShowProgress(Context screen, string text)
         {
 
-            if (_progress != null && _progressText != null)
+            if (_progress != null && _progressText != null && _progress.IsShowing)
             {
                 _progressText.SetText(text, TextView.BufferType.Normal);
                 return;

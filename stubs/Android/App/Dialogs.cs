@@ -19,6 +19,7 @@ namespace Android.App
         public Window Window { get; } = new Window();
 
         internal bool Showing { get { lock (Host.Dialogs) return Host.Dialogs.Contains(this); } }
+        public bool IsShowing => Showing;
 
         public void Show() { lock (Host.Dialogs) if (!Host.Dialogs.Contains(this)) Host.Dialogs.Add(this); }
 

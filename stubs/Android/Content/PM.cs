@@ -35,6 +35,7 @@ namespace Android.Content.Res
     public class AssetFileDescriptor : Java.Lang.Object
     {
         public Java.IO.FileDescriptor FileDescriptor { get; internal set; }
+        public void Close() { }
     }
 
     public class Configuration : Java.Lang.Object { }

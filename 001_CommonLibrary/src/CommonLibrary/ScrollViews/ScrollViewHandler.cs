@@ -7,7 +7,7 @@ namespace Global
 	{
 		readonly IScrollView _view;
 		readonly int _count;
-        int _lastItem;
+        int _lastItem = 1;
 
         public ScrollViewHandler(IScrollView view)
 		{
@@ -26,7 +26,7 @@ namespace Global
 
         public void Center(int scroll)
         {
-            int curr = (int)Math.Round((double)(scroll + (PerChild/2)) / PerChild);
+            int curr = (int)Math.Floor((double)(scroll + (PerChild/2)) / PerChild) + 1;
             _lastItem = curr;
             _view.CurrentItem = curr;
             _view.ScrollX = (curr - 1) * PerChild;

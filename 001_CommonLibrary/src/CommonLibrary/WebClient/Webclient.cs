@@ -41,11 +41,11 @@ namespace Global.Http
                 HttpWebRequest myHttpWebRequest = (HttpWebRequest)WebRequest.Create(url);
                 myHttpWebRequest.ContentType = "application/x-www-form-urlencoded";
                 myHttpWebRequest.Method = "POST";
+                stopWaitHandle = new AutoResetEvent(false);
                 myHttpWebRequest.BeginGetRequestStream(Callback, myHttpWebRequest);
 
                 if (awaitResult)
                 {
-                    stopWaitHandle = new AutoResetEvent(false);
                     stopWaitHandle.WaitOne();
                 }
             }
