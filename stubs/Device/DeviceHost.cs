@@ -65,6 +65,10 @@ namespace Vangsten.Device
             Host.Online = !File.Exists(Path.Combine(DataDir, "net-off"));
             HttpClient.DefaultProxy = _server != null ? new WebProxy(_server) : _systemProxy;
             DiagnosticListener.AllListeners.Subscribe(Watch);
+            // the app's background work starts at once, as on a phone: no wait for the thread pool to grow,
+            // which would let a short Task.Delay outlast the quiet moment and the device read the screen too soon
+            ThreadPool.GetMinThreads(out var workers, out var io);
+            ThreadPool.SetMinThreads(Math.Max(workers, 32), io);
             new Thread(Host.Loop) { IsBackground = true, Name = "UI" }.Start();
             var types = _app.GetTypes();
             Host.Call(() =>
