@@ -33,8 +33,9 @@ namespace VangstenApp.Domain.Urls
                 if (!_devmode)
                     return _url;
 
-                var hostIndex = _url.ToLower().IndexOf(HostPart);
-                return _url.Substring(0, hostIndex) + HostPart.Replace("app.", "dev.").Replace("www.", "dev.") + _url.Substring(hostIndex + HostPart.Length);
+                var host = HostPart;
+                var hostIndex = _url.ToLower().IndexOf(host);
+                return _url.Substring(0, hostIndex) + host.Replace("app.", "dev.").Replace("www.", "dev.") + _url.Substring(hostIndex + host.Length);
             }
         }
 
