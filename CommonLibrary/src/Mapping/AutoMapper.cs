@@ -40,7 +40,7 @@ namespace Global.Mapper
                     {
                         if (!string.IsNullOrEmpty(val))
                         {
-                            prop.SetValue(_target, (int?)int.Parse(val));
+                            prop.SetValue(_target, int.Parse(val));
                         }
                         else if (resetToDefault)
                         {
@@ -62,7 +62,7 @@ namespace Global.Mapper
                     {
                         if (!string.IsNullOrEmpty(val))
                         {
-                            prop.SetValue(_target, (byte?)byte.Parse(val));
+                            prop.SetValue(_target, byte.Parse(val));
                         }
                         else if (resetToDefault)
                         {

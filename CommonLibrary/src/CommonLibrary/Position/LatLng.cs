@@ -16,7 +16,7 @@ namespace Global.Position
 
         public static LatLng FromString(string str)
         {
-            var segments = str.Split(char.Parse(","));
+            var segments = str.Split(',');
             if (segments.Length == 2)
             {
                 decimal lat, lng;
