@@ -12,10 +12,7 @@ namespace VangstenApp.Domain.Data {
 			var type = p[5];
 			var category = p[6];
 
-			bool withSpecs = lureTypes.ToList ().Contains (type.ToLower ()) || category.ToLower () == "kunstaas" || !string.IsNullOrEmpty (p [2]) || (!string.IsNullOrEmpty (p [3]) && int.Parse (p [3]) > 0);
-
-
-			return withSpecs;
+			return lureTypes.ToList ().Contains (type.ToLower ()) || category.ToLower () == "kunstaas" || !string.IsNullOrEmpty (p [2]) || (!string.IsNullOrEmpty (p [3]) && int.Parse (p [3]) > 0);
 		}
 	}
 }

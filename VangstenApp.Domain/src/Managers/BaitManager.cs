@@ -188,8 +188,8 @@ namespace VangstenApp.Domain.Managers
                 var result = await requestor.PostResultAsync(url, requestor.QueryString);
                 if (!string.IsNullOrEmpty(result))
                 {
-                    var af = 0;
-                    if (int.TryParse(result, out af) && af > 0)
+                    var id = 0;
+                    if (int.TryParse(result, out id) && id > 0)
                     {
                         provider.Delete(model);
                         return true;
@@ -215,10 +215,10 @@ namespace VangstenApp.Domain.Managers
                 var result = await requestor.PostResultAsync(url, requestor.QueryString);
                 if (!string.IsNullOrEmpty(result))
                 {
-                    var af = 0;
-                    if (int.TryParse(result, out af) && af > 0)
+                    var id = 0;
+                    if (int.TryParse(result, out id) && id > 0)
                     {
-                        model.RemoteId = af;
+                        model.RemoteId = id;
                         model.Status = "";
                         provider.Update(model);
                         return true;

@@ -176,9 +176,9 @@ namespace VangstenApp.Domain.Managers
             try
             {
                 var requester = new Requester();
-                var mapper = new Inspector(model, typeof(BattleModel), new CultureInfo("nl-NL"));
-                foreach (var property in mapper.GetProperties())
-                    requester.AddQs(property.Name, mapper.GetValue(property));
+                var inspector = new Inspector(model, typeof(BattleModel), new CultureInfo("nl-NL"));
+                foreach (var property in inspector.GetProperties())
+                    requester.AddQs(property.Name, inspector.GetValue(property));
 
                 var url = string.Format("{0}?{1}", Urls.Urls.UpdateBattle(), AuthQuerystring);
                 var result = await requester.PostResultAsync(url, requester.QueryString);

@@ -34,7 +34,7 @@ namespace VangstenApp.Domain.Managers
         public override void Dispose()
         {
             base.Dispose();
-            ((IDisposable)_provider).Dispose();
+            _provider.Dispose();
         }
 
         public CatchModel LastCatch()

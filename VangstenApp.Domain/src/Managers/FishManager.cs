@@ -24,7 +24,7 @@ namespace VangstenApp.Domain.Managers
         public override void Dispose()
         {
             base.Dispose();
-            ((IDisposable)_provider).Dispose();
+            _provider.Dispose();
         }
 
         /// <summary>

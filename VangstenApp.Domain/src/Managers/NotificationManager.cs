@@ -90,7 +90,7 @@ namespace VangstenApp.Domain.Managers
         {
             try
             {
-                return _provider.Find(q => (long?)q.Id == id).FirstOrDefault();
+                return _provider.Find(q => q.Id == id).FirstOrDefault();
             }
             catch
             {

@@ -28,12 +28,12 @@ namespace VangstenApp.Domain.Managers
                 var parser = new XmlParser(result);
                 if (parser.ValidXml)
                 {
-                    var connection = new WeatherModel();
+                    var weather = new WeatherModel();
 
-                    var queryMapper = new AutoMapper(connection, new XmlPropertyProvider(parser.Root(), typeof(WeatherModel), null), new CultureInfo("nl-NL"));
+                    var queryMapper = new AutoMapper(weather, new XmlPropertyProvider(parser.Root(), typeof(WeatherModel), null), new CultureInfo("nl-NL"));
                     queryMapper.CopyProperties(true);
 
-                    return connection;
+                    return weather;
                 }
             }
             return null;

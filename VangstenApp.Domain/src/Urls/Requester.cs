@@ -13,7 +13,7 @@ namespace VangstenApp.Domain.Urls
     {
         private Dictionary<string, string> _queryParameters;
 
-        private static readonly HttpClient _request = new HttpClient();
+        private static readonly HttpClient _client = new HttpClient();
 
         private readonly IVangstenAppEnvironmentProvider _environment;
 
@@ -35,14 +35,14 @@ namespace VangstenApp.Domain.Urls
 
                 if (method.ToUpper() == "POST")
                 {
-                    var result = await _request.PostAsync(url, null);
+                    var result = await _client.PostAsync(url, null);
                     if (result != null && result.Content != null)
                         return await result.Content.ReadAsStreamAsync();
                     return null;
                 }
                 else
                 {
-                    return await _request.GetStreamAsync(url);
+                    return await _client.GetStreamAsync(url);
                 }
 
             }
@@ -58,7 +58,7 @@ namespace VangstenApp.Domain.Urls
                 if (_environment != null)
                     _environment.Debug("Requester getresult for url: {0}", url);
 
-                return await _request.GetStringAsync(url);
+                return await _client.GetStringAsync(url);
             }
             catch { }
 
@@ -72,7 +72,7 @@ namespace VangstenApp.Domain.Urls
                 if(_environment != null)
                     _environment.Debug("Requester postresult (bytes) for url: {0}", url);
 
-                using (var response = await _request.PostAsync(url, new ByteArrayContent(bytes)))
+                using (var response = await _client.PostAsync(url, new ByteArrayContent(bytes)))
                 {
                     if(response != null && response.Content != null)
                         return await response.Content.ReadAsStringAsync();
@@ -91,7 +91,7 @@ namespace VangstenApp.Domain.Urls
                     _environment.Debug("Requester postresult (string) for url: {0}", url);
 
                 using (var response =
-                    await _request.PostAsync(url, new StringContent(postRequest ?? string.Empty, Encoding.UTF8, "application/x-www-form-urlencoded")))
+                    await _client.PostAsync(url, new StringContent(postRequest ?? string.Empty, Encoding.UTF8, "application/x-www-form-urlencoded")))
                 {
                     if (response != null && response.Content != null)
                         return await response.Content.ReadAsStringAsync();
@@ -110,7 +110,7 @@ namespace VangstenApp.Domain.Urls
                     _environment.Debug("Requester postresult (string) for url: {0}", url);
 
                 using (var response =
-                    await _request.PostAsync(url, new StringContent(postRequest ?? string.Empty, Encoding.UTF8, "application/x-www-form-urlencoded")))
+                    await _client.PostAsync(url, new StringContent(postRequest ?? string.Empty, Encoding.UTF8, "application/x-www-form-urlencoded")))
                 {
                     if (response != null && response.Content != null)
                         return await response.Content.ReadAsStringAsync();

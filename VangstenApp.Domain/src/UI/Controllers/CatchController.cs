@@ -184,8 +184,8 @@ namespace VangstenApp.Domain.UI.Controllers
                 int id = 0;
                 if (int.TryParse(picture.Value, out id) && id > 0)
                 {
-                    var webResult = new Requester();
-                    using (Stream strm = await webResult.GetStreamResultAsync(Urls.Urls.PictureUrl(_interface.RemoteId, index, 300), 6000, "POST"))
+                    var requester = new Requester();
+                    using (Stream strm = await requester.GetStreamResultAsync(Urls.Urls.PictureUrl(_interface.RemoteId, index, 300), 6000, "POST"))
                     {
                         if (strm != null) _interface.ShowPictureFromStream(strm, index);
                     }

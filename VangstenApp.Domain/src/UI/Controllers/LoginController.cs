@@ -35,8 +35,8 @@ namespace VangstenApp.Domain.UI.Controllers
 
             string md5Pw = MD5.GetHashString(pw);
 
-            var webResult = new Requester(_environment);
-            string result = await webResult.PostResultAsync(Urls.Urls.Loginurl, $"email={Uri.EscapeDataString(email)}&md5pw={md5Pw}");
+            var requester = new Requester(_environment);
+            string result = await requester.PostResultAsync(Urls.Urls.Loginurl, $"email={Uri.EscapeDataString(email)}&md5pw={md5Pw}");
             if (!string.IsNullOrWhiteSpace(result) && result.ToUpper() == "OK")
             {
                 var manager = new ProfileManager(_environment);

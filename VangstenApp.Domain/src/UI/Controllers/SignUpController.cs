@@ -33,8 +33,8 @@ namespace VangstenApp.Domain.UI.Controllers
             {
                 _interface.ShowProgressDialog("", "Inschrijving verwerken...");
 
-                var webResult = new Requester();
-                string result = await webResult.PostResultAsync(Urls.Urls.Signup, $"email={Uri.EscapeDataString(email)}&voornaam={Uri.EscapeDataString(firstName)}&achternaam={Uri.EscapeDataString(lastName)}");
+                var requester = new Requester();
+                string result = await requester.PostResultAsync(Urls.Urls.Signup, $"email={Uri.EscapeDataString(email)}&voornaam={Uri.EscapeDataString(firstName)}&achternaam={Uri.EscapeDataString(lastName)}");
                 _interface.HideProgressDialog();
 
                 if (!string.IsNullOrWhiteSpace(result) && result.ToUpper() == "OK")
