@@ -1,5 +1,5 @@
 // Stand-in for the anglerhub site's pages (app. and www.) that the app shows in its web views: plain HTML
-// rendered from the server's state, with the app:// links that 003 Vangsten.Android/Bases/WebViewClient.cs handles.
+// rendered from the server's state, with the app:// links that Vangsten/src/Bases/WebViewClient.cs handles.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -59,6 +59,6 @@ namespace Java.IO
 
 namespace Java.Util
 {
-    // 002 imports the namespace without using anything from it
+    // Helpers imports the namespace without using anything from it
     internal static class Placeholder { }
 }

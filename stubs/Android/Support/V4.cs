@@ -30,6 +30,6 @@ namespace Android.Support.V4.App
 
 namespace Android.Support.V4.Content
 {
-    // 003 imports the namespace without using anything from it
+    // the app imports the namespace without using anything from it
     internal static class Placeholder { }
 }
