@@ -51,7 +51,7 @@ namespace Vangsten
 				_webviewclient = new Bases.WebViewClient(this);
 				Helper.SetWebviewSettings(webview, _webviewclient);
 
-				var url = Helper.vUrl(GetMetadataString("versionnumber", "0").Replace("v", ""), string.Format(Urls.Details(Int32.Parse(id))));
+				var url = Helper.vUrl(GetMetadataString("versionnumber", "0").Replace("v", ""), Urls.Details(Int32.Parse(id)));
 
 				url = !url.Contains("utm_source") ? $"{url}{(url.Contains("?") ? "&" : "?")}utm_source=vangstenapp" : url;
 

@@ -60,19 +60,19 @@ namespace Vangsten
         {
             get
             {
-                var today = _endDateSpinner.Text.ToLower();
+                var endDate = _endDateSpinner.Text.ToLower();
 
-                if (today == "morgen")
+                if (endDate == "morgen")
                 {
                     return DateTime.Now.AddDays(1).Date;
                 }
 
-                if (today == "overmorgen")
+                if (endDate == "overmorgen")
                 {
                     return DateTime.Now.AddDays(2).Date;
                 }
 
-                if (today == "nog later")
+                if (endDate == "nog later")
                 {
                     return _endDatePicker.DateTime.Date;
                 }

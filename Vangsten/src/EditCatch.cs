@@ -274,7 +274,7 @@ namespace Vangsten
         {
             try
             {
-                for (var i = 1; i <= 5; i++)
+                for (var i = 1; i <= CatchController.MaxNumberOfPictures; i++)
                     ReleaseBitmap(i);
 
                 ReleaseControls();
@@ -340,7 +340,7 @@ namespace Vangsten
             _usePreviousLocation.Click += UsePreviousLocationOnClick;
         }
 
-        private void BuddyButtonOnClick(object sender1, EventArgs eventArgs)
+        private void BuddyButtonOnClick(object sender, EventArgs eventArgs)
         {
             var myIntent = new Intent(this, typeof(BuddyListView));
             myIntent.PutExtra("fieldId", _buddyButton.Id.ToString());
@@ -348,32 +348,32 @@ namespace Vangsten
         }
 
 
-        private void UsePreviousLocationOnClick(object sender1, EventArgs eventArgs)
+        private void UsePreviousLocationOnClick(object sender, EventArgs eventArgs)
         {
             _controller.SetLastPosition();
         }
 
-        private void ClearOptionalBtnOnClick(object sender1, EventArgs eventArgs)
+        private void ClearOptionalBtnOnClick(object sender, EventArgs eventArgs)
         {
             _controller.ClearOptional();
         }
 
-        private void CopyOptionalBtnOnClick(object sender1, EventArgs eventArgs)
+        private void CopyOptionalBtnOnClick(object sender, EventArgs eventArgs)
         {
             _controller.SetLastOptional();
         }
 
-        private void RefreshWeatherBtnOnClick(object sender1, EventArgs eventArgs)
+        private void RefreshWeatherBtnOnClick(object sender, EventArgs eventArgs)
         {
             _controller.GetWeatherAsync(LatLong);
         }
 
-        private void SaveButtonOnClick(object sender1, EventArgs eventArgs)
+        private void SaveButtonOnClick(object sender, EventArgs eventArgs)
         {
             _controller.Step(1);
         }
 
-        private void CancelButtonOnClick(object sender1, EventArgs eventArgs)
+        private void CancelButtonOnClick(object sender, EventArgs eventArgs)
         {
             _controller.Step(-1);
         }
@@ -752,22 +752,22 @@ namespace Vangsten
         private void SpecrecAnim()
         {
             var minFade = 0.5f;
-            var Timer1 = new System.Timers.Timer
+            var timer = new System.Timers.Timer
             {
                 Interval = 500,
                 Enabled = true
             };
-            Timer1.Elapsed += (sender, e) =>
+            timer.Elapsed += (sender, e) =>
             {
-                ((Activity)this).RunOnUiThread(() =>
+                RunOnUiThread(() =>
                 {
                     try
                     {
                         if ((int)_specrecStatus.Tag == 0)
                         {
-                            Timer1.Stop();
+                            timer.Stop();
                             _specrecStatus.Animate().Alpha(1.0f).SetDuration(1).Start();
-                            Timer1.Dispose();
+                            timer.Dispose();
                             return;
                         }
                         var curFade = _specrecStatus.Alpha;
@@ -777,7 +777,7 @@ namespace Vangsten
                     
                 });
             };
-            Timer1.Start();
+            timer.Start();
         }
 
         public void SetSpecRecResult(string status, string[] species, string[] scores)
@@ -788,10 +788,10 @@ namespace Vangsten
                 _specrecStatus.Tag = 0;
                 if (status == "OK" && species.Length > 0)
                 {
-                    var worstFist = species[0];
+                    var fish = species[0];
                     _specrecStatus.Text = "Herkend:";
-                    _specrecResult.Text = worstFist + " (" + scores[0] + "%)";
-                    _specrecResult.Tag = worstFist;
+                    _specrecResult.Text = fish + " (" + scores[0] + "%)";
+                    _specrecResult.Tag = fish;
                 }
                 else
                 {
@@ -942,8 +942,8 @@ namespace Vangsten
 
         public override void AddMap(bool getCurrentLocation)
         {
-            var e = new EnvironmentProvider(this);
-            if (!e.UsePosition)
+            var environment = new EnvironmentProvider(this);
+            if (!environment.UsePosition)
             {
                 using (var loader = FindViewById<ViewGroup>(Resource.Id.loader))
                     loader.Visibility = ViewStates.Gone;
@@ -1124,7 +1124,7 @@ namespace Vangsten
 
         }
 
-        #region IMainActivityPresenter
+        #region ICatchViewmodel
         public int? Id { get; set; }
         public int RemoteId { get; set; }
         public string Picture { get { return _controller.PicturesValue; } set { _controller.PicturesValue = value; } }
@@ -1265,10 +1265,10 @@ namespace Vangsten
                 var weightString = _weightText.Text;
                 if (!string.IsNullOrEmpty(weightString))
                 {
-                    var intex = 0;
-                    if (int.TryParse(weightString, out intex))
+                    var weight = 0;
+                    if (int.TryParse(weightString, out weight))
                     {
-                        return $"{intex} {metric}";
+                        return $"{weight} {metric}";
                     }
                 }
 
@@ -1490,7 +1490,7 @@ namespace Vangsten
             {
                 RunOnUiThread(
                     () =>
-                        _typeButton.Text = $@"{_controller.TypeNames()[(value > 0 ? value - 1 : 0)].ToLower()}");
+                        _typeButton.Text = _controller.TypeNames()[(value > 0 ? value - 1 : 0)].ToLower());
             }
         }
 

@@ -36,7 +36,7 @@ namespace Vangsten
 			return sBuilder.ToString();
 		}
 
-		internal static void SetWebviewSettings(WebView webview, Bases.WebViewClient c)
+		internal static void SetWebviewSettings(WebView webview, Bases.WebViewClient client)
 		{
 			webview.Settings.JavaScriptEnabled = true;
 			webview.Settings.DomStorageEnabled = true;
@@ -45,22 +45,22 @@ namespace Vangsten
 			webview.Settings.AllowFileAccess = true;
 			webview.Settings.SetAppCacheEnabled(true);
 			webview.ScrollBarStyle = Android.Views.ScrollbarStyles.InsideOverlay;
-			webview.SetWebViewClient(c);
+			webview.SetWebViewClient(client);
 		}
 
-		internal async static Task<string> HttpPostBitmapAsync(string url, Bitmap m)
+		internal async static Task<string> HttpPostBitmapAsync(string url, Bitmap bitmap)
 		{
 			var response = "OK";
 
 			try
 			{
 				using var stream = new MemoryStream();
-				m.Compress(Bitmap.CompressFormat.Png, 100, stream);
+				bitmap.Compress(Bitmap.CompressFormat.Png, 100, stream);
 				var data = stream.ToArray();
 
-				using var handler = new HttpClient() {Timeout = new TimeSpan(0, 3, 0)};
+				using var client = new HttpClient() {Timeout = new TimeSpan(0, 3, 0)};
 
-				using var httpres = await handler.PostAsync(url, new ByteArrayContent(data));
+				using var httpres = await client.PostAsync(url, new ByteArrayContent(data));
 
 				response = await httpres.Content.ReadAsStringAsync();
 			}
@@ -103,8 +103,7 @@ namespace Vangsten
 		public static int Pixels(int dps)
 		{
 			float scale = Application.Context.Resources.DisplayMetrics.Density;
-			int pixels = (int)(dps * scale + 0.5f);
-			return pixels;
+			return (int)(dps * scale + 0.5f);
 		}
 	}
 }

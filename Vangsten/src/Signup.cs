@@ -59,11 +59,11 @@ namespace Vangsten
 			var signupbutton = (Button)this.FindViewById(Resource.Id.signupbutton);
 			signupbutton.Click += SignupButton_Click;
 
-			var licens = (TextView)FindViewById(Resource.Id.licenceHyperLink);
-			licens.Click += t_Click;
+			var licence = (TextView)FindViewById(Resource.Id.licenceHyperLink);
+			licence.Click += LicenceLink_Click;
 
 			var mail = (TextView)FindViewById(Resource.Id.googleMail);
-			mail.Click += mt_Click;
+			mail.Click += MailLink_Click;
 		}
 
 		private void UnhookUiEvents()
@@ -71,21 +71,21 @@ namespace Vangsten
 			var signupbutton = (Button) this.FindViewById(Resource.Id.signupbutton);
 			signupbutton.Click -= SignupButton_Click;
 
-			var licens = (TextView) FindViewById(Resource.Id.licenceHyperLink);
-			licens.Click -= t_Click;
+			var licence = (TextView) FindViewById(Resource.Id.licenceHyperLink);
+			licence.Click -= LicenceLink_Click;
 
 			var mail = (TextView) FindViewById(Resource.Id.googleMail);
-			mail.Click -= mt_Click;
+			mail.Click -= MailLink_Click;
 		}
 
-		private void t_Click(object sender, EventArgs e)
+		private void LicenceLink_Click(object sender, EventArgs e)
 		{
 			var eintent = new Android.Content.Intent(Android.Content.Intent.ActionView);
 			eintent.SetData(Android.Net.Uri.Parse(_activityHelper.PointUrl(Urls.License, false)));
 			StartActivity(eintent);
 		}
 
-		private void mt_Click(object sender, EventArgs e)
+		private void MailLink_Click(object sender, EventArgs e)
 		{
 			var eintent = new Android.Content.Intent(Android.Content.Intent.ActionView);
 			eintent.SetData(Android.Net.Uri.Parse("mailto:app@catchsupport.example"));

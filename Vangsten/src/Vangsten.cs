@@ -116,13 +116,11 @@ namespace Vangsten
 
                 MainUI.UI = this;
                 _intentHelper = new IntentHelper(this);
-                var profileManager = new ProfileManager(App.Environment);
-                _profileManager = profileManager;
+                _profileManager = new ProfileManager(App.Environment);
 
                 _controller = new MainController(new AndroidSqlWrapperProvider(), App.Environment, this,
                     new PictureUploader(this.ApplicationContext));
                 App.MainScreen = this;
-                var loggedon = profileManager.IsLoggedOn;
 
                 TabActiveBgColor = "#FFFFFF";
                 TabActiveTxtColor = "#0C5DA7";
@@ -447,13 +445,13 @@ namespace Vangsten
 
         private TabHost.TabSpec Tab(string title, string caption = null)
         {
-            var a = TabHost.NewTabSpec("tab_" + title.ToLower());
-            var x = Resources.GetIdentifier("tab_" + title.ToLower(), "drawable", "nl.wartel.vangsten");
-            a.SetIndicator(caption ?? title, Resources.GetDrawable(x, Application.Theme));
-            a.SetContent(Android.Resource.Id.TabContent);
+            var tab = TabHost.NewTabSpec("tab_" + title.ToLower());
+            var iconId = Resources.GetIdentifier("tab_" + title.ToLower(), "drawable", "nl.wartel.vangsten");
+            tab.SetIndicator(caption ?? title, Resources.GetDrawable(iconId, Application.Theme));
+            tab.SetContent(Android.Resource.Id.TabContent);
             RegisterTitle(title);
 
-            return a;
+            return tab;
         }
 
         private void LoadData(string scope)
@@ -574,16 +572,16 @@ namespace Vangsten
         {
             var toAlpha = show ? 1 : 0;
 
-            var animation1 = new AlphaAnimation(element.Alpha, toAlpha)
+            var animation = new AlphaAnimation(element.Alpha, toAlpha)
             {
                 Interpolator = new LinearInterpolator(),
                 Duration = durationMs,
                 FillAfter = false
             };
 
-            animation1.AnimationEnd += delegate { element.Alpha = toAlpha; };
+            animation.AnimationEnd += delegate { element.Alpha = toAlpha; };
 
-            element.StartAnimation(animation1);
+            element.StartAnimation(animation);
         }
 
         private void Log(LogManager.EventType eventType, string info = null)
@@ -739,8 +737,7 @@ namespace Vangsten
                     .Build();
 
                 var alarmSound =
-                    Android.Net.Uri.Parse(string.Format($"android.resource://nl.wartel.vangsten/" + Resource.Raw.mannetjes,
-                        new object[0]));
+                    Android.Net.Uri.Parse("android.resource://nl.wartel.vangsten/" + Resource.Raw.mannetjes);
 
                 var channel = new NotificationChannel(FirebaseIIDService.CHANNEL_ID, "FCM Notifications",
                     NotificationImportance.Default)

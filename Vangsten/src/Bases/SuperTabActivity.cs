@@ -65,7 +65,7 @@ namespace Vangsten.Bases
 
                 if (centerTitle)
                 {
-                    tv.LayoutParameters.Height = -1;
+                    tv.LayoutParameters.Height = ViewGroup.LayoutParams.MatchParent;
                     tv.LayoutParameters.Width = ViewGroup.LayoutParams.WrapContent;
                     tv.SetPadding(0, 0, 0, 0);
                     tv.Gravity |= GravityFlags.CenterVertical;

@@ -258,10 +258,10 @@ namespace Vangsten.Helpers
                 return;
             }
 
-            var editSession = new Intent(_context, typeof(GenericListView));
-            editSession.PutExtra("listtype", "battle");
-            editSession.PutExtra("title", "Gespeelde Battles");
-            _context.StartActivity(editSession);
+            var intent = new Intent(_context, typeof(GenericListView));
+            intent.PutExtra("listtype", "battle");
+            intent.PutExtra("title", "Gespeelde Battles");
+            _context.StartActivity(intent);
         }
 
         public void Buddies()

@@ -60,19 +60,19 @@ namespace Vangsten
 
         protected override void ReturnValue(int position)
         {
-            var idx = ListView.Adapter.GetItemId(position);
-            var m = new NewsManager(new AndroidSqlWrapperProvider(), new EnvironmentProvider(this));
+            var id = ListView.Adapter.GetItemId(position);
+            var manager = new NewsManager(new AndroidSqlWrapperProvider(), new EnvironmentProvider(this));
 
-            var newsitem = m.GetWithId(idx);
+            var newsitem = manager.GetWithId(id);
             if (newsitem == null) return;
 
             if (newsitem.Id != null)
             {
-                using ( var i = new IntentHelper(this))
-                    i.External(newsitem.Url);
+                using ( var helper = new IntentHelper(this))
+                    helper.External(newsitem.Url);
 
                 if (newsitem.Read) return;
-                m.MarkRead(newsitem.Id.Value);
+                manager.MarkRead(newsitem.Id.Value);
                 Refresh();
             }
         }

@@ -38,7 +38,7 @@ namespace Vangsten.Push
             if (string.IsNullOrWhiteSpace(pushId)) return;
 
             var helper = new Helpers.ActivityHelper(contextHelper);
-            var url = helper.PointUrl(helper.UrlWithCredentials(string.Format(Urls.PushRegisterUnregister("android", pushId))));
+            var url = helper.PointUrl(helper.UrlWithCredentials(Urls.PushRegisterUnregister("android", pushId)));
 
             new Requester().GetResultAsync(url, 3000);
         }
